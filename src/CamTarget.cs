@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CamTarget : MonoBehaviour {
+    public Transform target;
+    Vector3 lerpPos;
+    float camSpeed = 50;
+
+    void Update ()
+    {
+        // Moves a fraction of the remaining gap each frame: at 60 fps, 50/60 ≈ 0.83 of it.
+        lerpPos = (target.position - transform.position) * (Time.deltaTime * camSpeed);
+        transform.position += lerpPos;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component has no effect.
+/// </summary>
+public class GraphicsInit : MonoBehaviour {
+
+    void Start()
+    {
+    }
+    void Update()
+    {}
+}

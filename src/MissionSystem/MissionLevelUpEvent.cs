@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace MissionSystem
+{
+    /**
+     * Mission level up event.
+     */
+    public class MissionLevelUpEvent : UnityEvent<Types /* mission type */, 
+        int /* old level */, 
+        int /* new level */>
+    {
+    }
+}

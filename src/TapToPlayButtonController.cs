@@ -1,0 +1,52 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class TapToPlayButtonController : MonoBehaviour {
+	bool m_pointerEnter;
+	Vector3 startPos = Vector3.zero;
+	[SerializeField] private UnityEvent OnGoPressed = new UnityEvent();
+	
+	public void OnPointerDown() {
+		m_pointerEnter = true;
+		startPos = Input.mousePosition;
+	}
+
+	public void OnPointerUp() {
+		m_pointerEnter = false;
+		// A release within 20 px of the press counts as a tap and starts the game.
+		if ((Input.mousePosition - startPos).magnitude < 20)
+			Play();
+	}
+
+	void Update() {
+		if (m_pointerEnter) {
+			Vector3 v = Input.mousePosition - startPos;
+			// A horizontal drag over 20 px flips the carousel once; clearing m_pointerEnter stops
+			// repeats and the tap on release.
+			if ((v.magnitude > 20) && Mathf.Abs(v.x) > Mathf.Abs(v.y))
+			{
+				// Swipe right goes to the previous object, swipe left to the next.
+				if (v.x > 0)
+					Right();
+				else
+					Left();
+
+			}
+
+		}
+	}
+
+	void Right() {
+		m_pointerEnter = false;
+		ObjectsMoveView.instance.MovePrev();	
+	}
+
+	void Left() {
+		m_pointerEnter = false;
+		ObjectsMoveView.instance.MoveNext();		
+	}
+	
+	void Play() {
+			OnGoPressed.Invoke();		
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Both Unity callbacks are empty.
+/// </summary>
+public class uvScrollController : MonoBehaviour
+{
+    void Start()
+    {
+
+
+    }
+
+    void Update()
+    {
+        
+    }
+}
