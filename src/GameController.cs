@@ -107,7 +107,7 @@ public class GameController : MonoBehaviour
 		{
 			distance += dtmp;
 			totalDistance += dtmp;			
-			Mission.SetMissionProgress(Types.RunDistanceTotal, Mathf.RoundToInt(totalDistance.getValue));
+			MissionSystem.Mission.SetMissionProgress(Types.RunDistanceTotal, Mathf.RoundToInt(totalDistance.getValue));
 		}
 
 		if (distance.getValue > maxDistance.getValue)

@@ -9,6 +9,6 @@ public class MissionButtonControl : MonoBehaviour
     private void OnEnable()
     {
         // Refreshed on enable only; a change while shown is not reflected.
-        hasRewardsIcon.SetActive(Mission.hasRewards);
+        hasRewardsIcon.SetActive(MissionSystem.Mission.hasRewards);
     }
 }

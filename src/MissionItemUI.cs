@@ -51,7 +51,7 @@ public class MissionItemUI : MonoBehaviour {
                 statusBar.gameObject.SetActive(false);
                 break;
         }
-        Mission mission = Mission.GetMission(type);
+        MissionSystem.Mission mission = MissionSystem.Mission.GetMission(type);
 
         missionNameText.text = mission.info.name;
         missionDescriptionText.text = mission.description;
@@ -70,9 +70,9 @@ public class MissionItemUI : MonoBehaviour {
     {
         // The amount is read before GetCurrentReward is called, so the number shown is the one
         // that was paid.
-        int awardValue = Mission.GetMission(missionType).currentReward;
+        int awardValue = MissionSystem.Mission.GetMission(missionType).currentReward;
         GameController.instance.UpdateCoins(awardValue, false);
-        Mission.GetCurrentReward(missionType);
+        MissionSystem.Mission.GetCurrentReward(missionType);
         Setup(missionType);
         ShowRewardText(awardValue.ToString());
     }

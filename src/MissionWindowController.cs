@@ -22,7 +22,7 @@ public class MissionWindowController : MonoBehaviour {
     public void Fill()
     {
         // Each mission counts three times toward the total, e.g. 10 missions give "/ 30".
-        progressText.text = Localization.LocalizationManager.GetText("MISSION_PASSED") + " " + Mission.missonsPassed + " / " + Mission.missionsCount * 3;
+        progressText.text = Localization.LocalizationManager.GetText("MISSION_PASSED") + " " + MissionSystem.Mission.missonsPassed + " / " + MissionSystem.Mission.missionsCount * 3;
         foreach (Transform child in missiosItemsPivot.transform)
         {
             GameObject.Destroy(child.gameObject);
@@ -32,7 +32,7 @@ public class MissionWindowController : MonoBehaviour {
 
     private IEnumerator FillInternal()
     {
-        foreach (var mission in Mission.missions)
+        foreach (var mission in MissionSystem.Mission.missions)
         {
             GameObject go = Instantiate(missionItem, Vector3.zero, Quaternion.identity) as GameObject;
             go.transform.SetParent(missiosItemsPivot.transform, false);

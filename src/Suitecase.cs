@@ -31,7 +31,7 @@ public class Suitecase : MonoBehaviour {
 		Prizes p = new Prizes ();
 		p.id = this.GeneratePrizesID();
 		p.amount = this.GenerateAmount (p.id);
-        Mission.IncrementMissionProgress(Types.OpenCase);
+        MissionSystem.Mission.IncrementMissionProgress(Types.OpenCase);
 		return p;
 	}
 

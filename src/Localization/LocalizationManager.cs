@@ -43,12 +43,13 @@ namespace Localization
 			LoadLocalization(getSysLang, systemDictionary);
 			LoadLocalization("eng", engDictionary);
 
-            OnUpdateLocalizationEvent.Invoke (); //for future (language change)
+            OnUpdateLocalizationEvent.Invoke ();
 		}
 
 		public static void LoadLocalization(string lang)
 		{
 			LoadLocalization(lang, systemDictionary);
+			OnUpdateLocalizationEvent.Invoke ();
 		}
 
 		public static void LoadLocalization(string lang, Dictionary<string, string> dictionary)

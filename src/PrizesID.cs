@@ -1,0 +1,12 @@
+/// <summary>
+/// Kinds of prize a case can hold.
+/// </summary>
+public enum PrizesID
+{
+	JACKPOT,
+	HP,
+	SHIELD,
+	STARS,
+	STARS_BASIC,
+	MODIFER
+}
