@@ -96,7 +96,7 @@ public static class MainScene
         // Removes the ground pieces the player has left behind.
         var destroyer = Obj("GroundDestroyer", camera.transform, new Vector3(0, 0, -24), typeof(Rigidbody), typeof(DestroyerTiledGrounds));
         destroyer.GetComponent<Rigidbody>().isKinematic = true;
-        Box(destroyer, Vector3.zero, new Vector3(20, 40, 1));
+        Box(destroyer, new Vector3(20, 40, 1));
 
         var stack = new GameObject("PlatformSettingStack", typeof(PlatformSettingStack)).GetComponent<PlatformSettingStack>();
         Set(stack, "settings", new[] { Set(new PlatformSetting(), "platforms", Setups()) }, "platforms", Setups());
@@ -314,7 +314,7 @@ public static class MainScene
     static GameObject Item(GameObject go, string tag)
     {
         go.tag = tag;
-        Box(go, Vector3.zero, Vector3.one);
+        Box(go, Vector3.one);
         if (tag == "Coin")
         {
             go.AddComponent<Magnet2>();
@@ -327,9 +327,9 @@ public static class MainScene
     {
         var ground = Obj("Ground", root.transform, new Vector3(0, -0.1f, 0));
         ground.tag = "Tiledground";
-        Box(ground, Vector3.zero, new Vector3(6, 0.2f, 25)).isTrigger = false;
+        Box(ground, new Vector3(6, 0.2f, 25)).isTrigger = false;
         var next = Obj("AddPlatformTrigger", root.transform, new Vector3(0, 2, 0), typeof(TriggerAddnewPlatform));
-        Box(next, Vector3.zero, new Vector3(8, 6, 0.5f));
+        Box(next, new Vector3(8, 6, 0.5f));
         next.GetComponent<TriggerAddnewPlatform>().useTutor = tutorialNext;
         next.GetComponent<TriggerAddnewPlatform>().tutorialPlatform = tutorialPlatform;
         for (int i = 0; i < 6; i++)
@@ -386,11 +386,11 @@ public static class MainScene
         foreach (TutorialTriggerDirection direction in Enum.GetValues(typeof(TutorialTriggerDirection)))
         {
             var hint = Obj("Hint_" + direction, root.transform, new Vector3(0, 2, -10 + 4 * (int)direction), typeof(TutorialTriggerController));
-            Box(hint, Vector3.zero, new Vector3(8, 6, 2));
+            Box(hint, new Vector3(8, 6, 2));
             Set(hint.GetComponent<TutorialTriggerController>(), "direction", direction, "tutorialController", tutorial);
         }
         var pass = Obj("PassTrigger", root.transform, new Vector3(0, 2, 11), typeof(TutorialPassTriggerController));
-        Box(pass, Vector3.zero, new Vector3(8, 6, 0.5f));
+        Box(pass, new Vector3(8, 6, 0.5f));
         Set(pass.GetComponent<TutorialPassTriggerController>(), "tutorialController", tutorial);
         return Platform(root, false);
     }
@@ -404,7 +404,7 @@ public static class MainScene
     static GameObject Barrier(GameObject go)
     {
         go.AddComponent<Enemy>();
-        Box(go, Vector3.zero, new Vector3(1.5f, 2, 1));
+        Box(go, new Vector3(1.5f, 2, 1));
         return go;
     }
 
@@ -541,10 +541,10 @@ public static class MainScene
         return go;
     }
 
-    static BoxCollider Box(GameObject go, Vector3 center, Vector3 size)
+    /// <summary>A trigger box around the object's position.</summary>
+    static BoxCollider Box(GameObject go, Vector3 size)
     {
         var box = go.AddComponent<BoxCollider>();
-        box.center = center;
         box.size = size;
         box.isTrigger = true;
         return box;

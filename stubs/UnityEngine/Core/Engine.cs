@@ -173,7 +173,6 @@ namespace UnityEngine
             map[source] = go;
             map[source.transform] = go.transform;
             go.tag = source.tag;
-            go.layer = source.layer;
             go.SetActiveQuiet(source.activeSelf);
             go.transform.localPosition = source.transform.localPosition;
             go.transform.localRotation = source.transform.localRotation;

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool asset, keep, dying;
         bool active = true;
         public string tag = "Untagged";
-        public int layer;
         public Transform transform { get; internal set; }
 
         public GameObject() : this("New Game Object") { }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public Bounds bounds { get { return new Bounds(transform.TransformPoint(localCenter), worldSize); } }
         public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
-        public Rigidbody attachedRigidbody { get { return (Rigidbody)GetComponentInParent(typeof(Rigidbody)); } }
     }
 
     public class BoxCollider : Collider
@@ -45,8 +44,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic, freezeRotation;
-        public bool useGravity = true;
-        public Vector3 velocity;
         public Rigidbody() { Physics.rigidbodies.Add(this); }
     }
 
@@ -104,7 +101,7 @@ namespace UnityEngine
         {
             if (!self) return;
             var targets = self.GetComponents<MonoBehaviour>().AsEnumerable();
-            var rb = self.attachedRigidbody;
+            var rb = self.body;
             if (rb != null && rb.gameObject != self.gameObject) targets = targets.Concat(rb.GetComponents<MonoBehaviour>());
             foreach (var m in targets.ToArray()) if (m.awoken && m.gameObject.activeInHierarchy) Engine.Send(m, message, other);
         }

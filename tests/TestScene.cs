@@ -1,0 +1,37 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Starts the scenes of example/MainScene.cs on empty storage, as on a fresh install.
+/// </summary>
+public static class TestScene
+{
+    /// <summary>Fresh engine state and storage, scenes and assets registered, nothing loaded.</summary>
+    public static void Fresh()
+    {
+        Host.persistentDataPath = Path.Combine(Path.GetTempPath(), "runner-tests");
+        Host.Reset();
+        MainScene.Register();
+    }
+
+    /// <summary>Fresh state, then the Main scene loaded and one frame run (LaunchState).</summary>
+    public static void Launch()
+    {
+        Fresh();
+        Load();
+    }
+
+    /// <summary>Loads Main again and runs its first frame.</summary>
+    public static void Load()
+    {
+        Host.LoadScene("Main");
+        Host.Step();
+    }
+
+    /// <summary>The app closed and opened again on the same storage, back at Main.</summary>
+    public static void Restart()
+    {
+        Host.Restart();
+        Load();
+    }
+}
