@@ -22,6 +22,7 @@ public static class MainScene
     static Material material;
     static GameObject tutorialPlatform;
     static GameObject[] platforms;
+    static GameObject metroPlatform;
     static GameObject missionItem;
 
     public static void Register()
@@ -52,6 +53,7 @@ public static class MainScene
 
         tutorialPlatform = TutorialPlatform(Host.Prefab("TutorialPlatform"));
         platforms = new[] { BarrierPlatform(Host.Prefab("BarrierPlatform")), CarsPlatform(Host.Prefab("CarsPlatform")), ModulesPlatform(Host.Prefab("ModulesPlatform")) };
+        metroPlatform = MetroPlatform(Host.Prefab("MetroPlatform"));
         missionItem = MissionItem(Host.Prefab("MissionItem"));
 
         Host.RegisterScene("Intro", BuildIntro);
@@ -99,7 +101,8 @@ public static class MainScene
         Box(destroyer, new Vector3(20, 40, 1));
 
         var stack = new GameObject("PlatformSettingStack", typeof(PlatformSettingStack)).GetComponent<PlatformSettingStack>();
-        Set(stack, "settings", new[] { Set(new PlatformSetting(), "platforms", Setups()) }, "platforms", Setups());
+        // The metro comes only from the pool between settings.
+        Set(stack, "settings", new[] { Set(new PlatformSetting(), "platforms", Setups()) }, "platforms", Setups(metroPlatform));
         Platform(new GameObject("StartPlatform"));
 
         new GameObject("InAppPurchase", typeof(InAppPurchase));
@@ -148,7 +151,9 @@ public static class MainScene
         for (int i = 0; i < arrows.Length; i++)
         {
             var direction = (TutorialTriggerDirection)i;
-            arrows.SetValue(Set(Activator.CreateInstance(arrowType, true), "images", new[] { Ui<Image>("Arrow_" + direction, tutorialUi.transform) }, "direction", direction), i);
+            var arrowImage = Ui<Image>("Arrow_" + direction, tutorialUi.transform);
+            arrowImage.enabled = false; // lit by the tutorial triggers
+            arrows.SetValue(Set(Activator.CreateInstance(arrowType, true), "images", new[] { arrowImage }, "direction", direction), i);
         }
         Set(tutorialUi, "arrows", arrows, "doubleTapHand", Ui("DoubleTapHand", tutorialUi.transform));
 
@@ -164,6 +169,9 @@ public static class MainScene
         var settings = Settings("SettingsUI", root);
         Filled<VersionText>("Version", settings.gameObject);
         Set(Ui<UI_ChangeLang>("Language", settings.transform), "lang", new[] { "eng", "rus" });
+        Set(Filled<UIControls.UILocalizationText>("Title", settings.gameObject), "key", "SETTINGS");
+        var langTest = Ui<UIControls.UITest>("LanguageTest", settings.transform);
+        Set(langTest, "startButtonText", Ui<Text>("Start", langTest.transform), "quitButtonText", Ui<Text>("Quit", langTest.transform));
 
         var missions = Ui<MissionWindowController>("MissionsUI", root);
         Set(missions, "missiosItemsPivot", Ui("Items", missions.transform), "missionItem", missionItem, "progressText", Ui<Text>("Passed", missions.transform));
@@ -395,6 +403,21 @@ public static class MainScene
         return Platform(root, false);
     }
 
+    /// <summary>A metro tunnel: from its entry trigger to its exit trigger side movement is off and the metro camera on.</summary>
+    static GameObject MetroPlatform(GameObject root)
+    {
+        var metroCamera = Obj("MetroCamera", root.transform, new Vector3(0, 3, -12));
+        Obj("Lens", metroCamera.transform, Vector3.zero, typeof(Camera));
+        var controller = Set(root.AddComponent<MetroCameraController>(), "cameraObject", metroCamera, "exitCameraTransform", metroCamera.transform);
+        foreach (var z in new[] { -8f, 8f })
+        {
+            var trigger = Obj(z < 0 ? "MetroEnter" : "MetroExit", root.transform, new Vector3(0, 2, z), typeof(MetroEnterTrigger));
+            Box(trigger, new Vector3(8, 6, 0.5f));
+            Set(trigger.GetComponent<MetroEnterTrigger>(), "direction", z < 0, "metroCameraController", controller);
+        }
+        return Platform(root);
+    }
+
     static GameObject Barrier(Transform platform, float x)
     {
         return Barrier(Obj("Barrier", platform, new Vector3(x, 1, 8)));
@@ -408,9 +431,11 @@ public static class MainScene
         return go;
     }
 
-    static PlatformSetup[] Setups()
+    static PlatformSetup[] Setups(params GameObject[] extra)
     {
-        return Array.ConvertAll(platforms, p => new PlatformSetup { platformObject = p });
+        var all = new List<GameObject>(platforms);
+        all.AddRange(extra);
+        return all.ConvertAll(p => new PlatformSetup { platformObject = p }).ToArray();
     }
 
     /// <summary>One row of the mission window.</summary>

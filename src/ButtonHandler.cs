@@ -118,10 +118,10 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler
                     tr.gameObject.SetActive(true);
                 }
                 
-                text.text = count >= 1000 ? (count * 0.001f).ToString() + "K" : count.ToString();
+                text.text = count >= 1000 ? (count * 0.001f).ToString("G7") + "K" : count.ToString();
             }
             // Sets the text again, overriding the branch above: "Owned" or the price.
-            text.text = PlayerPrefs.HasKey(Selector.instance.getClearName + "@" + toParse) ? "Owned" : count >= 1000 ? (count * 0.001f).ToString() + "K" : count.ToString();
+            text.text = PlayerPrefs.HasKey(Selector.instance.getClearName + "@" + toParse) ? "Owned" : count >= 1000 ? (count * 0.001f).ToString("G7") + "K" : count.ToString();
         }
     }
 

@@ -71,6 +71,7 @@ public class NetSyncLogic : NetworkBehaviour
                     currentWeaponSlot = 0;
                 }
 
+                currentWeaponId = weapons[currentWeaponSlot].id;
                 SetActiveSlot(currentWeaponSlot);
             }
         }

@@ -9,7 +9,8 @@ public static class TestScene
     /// <summary>Fresh engine state and storage, scenes and assets registered, nothing loaded.</summary>
     public static void Fresh()
     {
-        Host.persistentDataPath = Path.Combine(Path.GetTempPath(), "runner-tests");
+        // One folder per process, so test runs side by side keep their own storage.
+        Host.persistentDataPath = Path.Combine(Path.GetTempPath(), "runner-tests-" + System.Environment.ProcessId);
         Host.Reset();
         MainScene.Register();
     }

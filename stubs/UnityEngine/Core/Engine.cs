@@ -388,9 +388,6 @@ namespace UnityEngine
             Phase(s => s.lateUpdate);
             Phase(s => s.gui);
             ResumeCoroutines(true);
-            var due = destroys.Where(d => d.Value <= Time.now).ToArray();
-            destroys.RemoveAll(d => d.Value <= Time.now);
-            foreach (var d in due) if (d.Key) DestroyNow(d.Key);
             foreach (var op in loads.ToArray())
             {
                 if (!op.allowSceneActivation || op.frame >= Time.frameCount) continue;
@@ -399,6 +396,10 @@ namespace UnityEngine
                 op.isDone = true;
                 op.progress = 1f;
             }
+            // After the load, so what the new scene's Awake destroys is gone before the next frame's Start.
+            var due = destroys.Where(d => d.Value <= Time.now).ToArray();
+            destroys.RemoveAll(d => d.Value <= Time.now);
+            foreach (var d in due) if (d.Key) DestroyNow(d.Key);
             Input.EndFrame();
         }
 
