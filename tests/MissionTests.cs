@@ -199,4 +199,14 @@ public class MissionTests
         }
         Assert.Equal(2, seen.Count);
     }
+
+    [Fact]
+    public void StageProgressBetweenStagesIsSavedEvery15Seconds()
+    {
+        Start(true);
+        Stage.SetMissionProgress(Types.RunDistanceTotal, 1200);
+        Assert.Equal(0, Stage.LoadMissionProgress(Types.RunDistanceTotal));
+        Host.Run(15.1f);
+        Assert.Equal(1200, Stage.LoadMissionProgress(Types.RunDistanceTotal));
+    }
 }

@@ -30,13 +30,14 @@ namespace MissionSystem
             {
                 m_instance = this;
                 DontDestroyOnLoad(this);
+                StartCoroutine(MissionSaveLoop());
             }
         }
 
         private IEnumerator MissionSaveLoop()
         {
-            // Runs only while an instance exists and saves every 15 seconds; nothing shown here
-            // starts it.
+            // Runs only while an instance exists and saves every 15 seconds; the first instance
+            // starts it in Awake.
             while (m_instance)
             {
                 Mission.SaveAllProgress();
