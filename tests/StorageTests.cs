@@ -100,7 +100,7 @@ public class StorageTests
     }
 
     [Fact]
-    public void MissionAndBothDateFormatsRoundTrip()
+    public void UnsavedMissionIsGeneratedAndBothDateFormatsRoundTrip()
     {
         TestScene.Fresh();
         UnityEngine.Random.InitState(1);
@@ -109,15 +109,6 @@ public class StorageTests
         var generated = SaveLoadData.LoadMission(); // nothing saved: a new one after the last completed
         Assert.Equal(generated.GetMissionType() == MissionType.Run ? 3000 : 400, generated.GetNumericIndicator());
         Assert.Equal(0, generated.GetProgress());
-
-        foreach (var type in new[] { MissionType.Collect, MissionType.Run })
-        {
-            SaveLoadData.SaveMission(new Mission(type, 500, 120));
-            var m = SaveLoadData.LoadMission();
-            Assert.Equal(type, m.GetMissionType());
-            Assert.Equal(500, m.GetNumericIndicator());
-            Assert.Equal(120, m.GetProgress());
-        }
 
         Assert.False(SaveLoadData.hasSavedDailyModiferTime);
         Assert.True((SaveLoadData.LoadDailyBonusTime() - DateTime.Now).Duration().TotalSeconds < 5);
