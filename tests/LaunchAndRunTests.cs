@@ -14,9 +14,7 @@ public class LaunchAndRunTests
     static Transform StartRun(int seed = 1)
     {
         Launch(seed);
-        Ui.OnGoButtonPressed();
-        Host.Run(1.3f);
-        return Object.FindObjectOfType<PlayerControl>().transform;
+        return TestScene.Go();
     }
 
     static void Touch(TouchPhase phase, float dx = 0, float dy = 0, int taps = 1)

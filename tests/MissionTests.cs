@@ -19,12 +19,6 @@ public class MissionTests
         return GameController.instance;
     }
 
-    static void Play()
-    {
-        Object.FindObjectOfType<CanvasUI>().OnGoButtonPressed();
-        Host.Run(1.3f);
-    }
-
     static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
 
     [Fact]
@@ -37,7 +31,7 @@ public class MissionTests
         int target = m.GetNumericIndicator();
         Assert.Equal(collect ? 100 : 1000, target);
         Assert.Equal(0, m.GetProgress());
-        Play();
+        TestScene.Go();
         m.progress = target - 1;
         for (int i = 0; i < 600 && g.currentMission == m; i++) Host.Step();
         Assert.NotSame(m, g.currentMission);
@@ -63,7 +57,7 @@ public class MissionTests
         var badge = Object.FindObjectOfType<MissionButtonControl>().transform.Find("RewardsIcon").gameObject;
         Assert.False(badge.activeSelf);
         Stage.SetMissionProgress(Types.GetCrash, 99);
-        Play();
+        TestScene.Go();
         for (int i = 0; i < 3000 && !GameManager.instance.GameOver; i++) Host.Step();
         Assert.True(GameManager.instance.GameOver);
         var crash = Stage.GetMission(Types.GetCrash);
@@ -156,7 +150,7 @@ public class MissionTests
         g.currentMission = collect;
         g.UpdateCoins(3, true);
         Assert.Equal(0, collect.GetProgress());
-        Play();
+        TestScene.Go();
         collect.progress = 0;
         g.modifier = g.dailyModifer = true;
         g.UpdateCoins(3, true);

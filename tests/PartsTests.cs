@@ -124,9 +124,7 @@ public class PartsTests
         Assert.Equal(0f, scroll()); // not on the launch screen
         Assert.False(metroCam.gameObject.activeSelf);
 
-        Object.FindObjectOfType<CanvasUI>().OnGoButtonPressed();
-        Host.Run(1.3f);
-        var player = Object.FindObjectOfType<PlayerControl>().transform;
+        var player = TestScene.Go();
         float start = scroll();
         Host.Run(0.25f);
         Assert.Equal(0.25f, Mathf.Repeat(scroll() - start, 1f), 2);

@@ -16,9 +16,7 @@ public class PlayTests
     {
         TestScene.Launch();
         UnityEngine.Random.InitState(5);
-        Object.FindObjectOfType<CanvasUI>().OnGoButtonPressed();
-        Host.Run(1.3f);
-        return Object.FindObjectOfType<PlayerControl>().transform;
+        return TestScene.Go();
     }
 
     static GameObject Put(string item, Transform p, float x, float dz)

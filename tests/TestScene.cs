@@ -29,6 +29,14 @@ public static class TestScene
         Host.Step();
     }
 
+    /// <summary>Presses Go on the launch screen and waits out the loading: the run's character.</summary>
+    public static Transform Go()
+    {
+        Object.FindObjectOfType<CanvasUI>().OnGoButtonPressed();
+        Host.Run(1.3f);
+        return Object.FindObjectOfType<PlayerControl>().transform;
+    }
+
     /// <summary>The app closed and opened again on the same storage, back at Main.</summary>
     public static void Restart()
     {
