@@ -68,9 +68,10 @@ public static class MainScene
 
     static void BuildMain()
     {
+        // First, so its Start loads the saved counters before GameManager's Start enters the launch state.
+        var game = new GameObject("GameController", typeof(TimerMagnet), typeof(TimerShield), typeof(TimerModifier), typeof(TimerConstantShield), typeof(GameController)).GetComponent<GameController>();
         var manager = new GameObject("GameManager", typeof(AudioSource), typeof(AudioSourceController), typeof(GameManager));
         manager.GetComponent<GameManager>().source = manager.GetComponent<AudioSource>();
-        var game = new GameObject("GameController", typeof(TimerMagnet), typeof(TimerShield), typeof(TimerModifier), typeof(TimerConstantShield), typeof(GameController)).GetComponent<GameController>();
         game.t_magnet = game.GetComponent<TimerMagnet>();
         game.t_shield = game.GetComponent<TimerShield>();
         game.t_modifier = game.GetComponent<TimerModifier>();
@@ -304,8 +305,9 @@ public static class MainScene
         var hips = Obj("DEF-hips", root.transform, new Vector3(0, 1, 0));
         var head = Obj("DEF-head", hips.transform, new Vector3(0, 0.7f, 0));
         Skin(Obj("Body", root.transform, Vector3.zero), hips.transform);
-        Set(root.AddComponent<AnimationEventReciever>(), "phone", Obj("Phone", hips.transform, new Vector3(0.3f, 0.2f, 0.2f)),
-            "glasses", Obj("Glasses", head.transform, new Vector3(0, 0.1f, 0.1f), typeof(MeshRenderer)).GetComponent<MeshRenderer>());
+        var glasses = Obj("Glasses", head.transform, new Vector3(0, 0.1f, 0.1f), typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+        glasses.enabled = false;
+        Set(root.AddComponent<AnimationEventReciever>(), "phone", Obj("Phone", hips.transform, new Vector3(0.3f, 0.2f, 0.2f)), "glasses", glasses);
     }
 
     /// <summary>A one-triangle skinned mesh bound to one bone.</summary>

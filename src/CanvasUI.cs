@@ -284,8 +284,7 @@ public class CanvasUI : UIBase {
 			            }
 			            GameManager.instance.ChangeGameState(GameState.LaunchState);
 		            }
-		        
-		            if (notificationUI.gameObject.activeSelf)
+		            else if (notificationUI.gameObject.activeSelf)
 		            {
 			            notificationUI.gameObject.SetActive(false);
 		            }

@@ -119,7 +119,7 @@ public class CustomizeStateUIControls : MonoBehaviour
                 }
                 tags[4].transform.parent.gameObject.SetActive(false);
                 // Prices of 1000 and up are shown in thousands, e.g. 2500 becomes "2.5K".
-                tags[category].text = count >= 1000 ? count * 0.001f + "K" : count.ToString();
+                tags[category].text = count >= 1000 ? (count * 0.001f).ToString("G7") + "K" : count.ToString();
                 // Remember the item so that OnApplyClothButtonPressed can charge for it later.
                 currentItems[category].toParse = toParse;
                 currentItems[category].cnt = count;
@@ -150,7 +150,7 @@ public class CustomizeStateUIControls : MonoBehaviour
                     t.transform.parent.gameObject.SetActive(false);
                 }
                 tags[4].transform.parent.gameObject.SetActive(true);
-                tags[category].text = count >= 1000 ? count * 0.001f + "K" : count.ToString();
+                tags[category].text = count >= 1000 ? (count * 0.001f).ToString("G7") + "K" : count.ToString();
                 currentItems[category].toParse = toParse;
                 currentItems[category].cnt = count;
                 currentItems[category].category = category;

@@ -172,6 +172,7 @@ public class GameManager : MonoBehaviour
         {
             isSoundsEnabled = true;
         }
+        AudioListener.volume = isSoundsEnabled ? 1 : 0f;
 
         SetMusic(isMusicEnabled);
     }

@@ -145,6 +145,7 @@ public class PlayerControl : MonoBehaviour
 		if (!swiping || delta.magnitude < swipeLength)
 			return;
 		swiping = false;
+		lastTapTime = -1f;
 		if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
 			SwitchLine(delta.x > 0 ? 1 : -1, true);
 		else if (delta.y > 0)

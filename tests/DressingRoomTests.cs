@@ -47,6 +47,7 @@ public class DressingRoomTests
         Assert.Equal("a_Max(Clone)", cc.character.name);
         Assert.False(ui.omv.activeSelf);
         Assert.True(Find("jacketGroup").gameObject.activeSelf);
+        Assert.Equal("GlassesOff", Find("GlassButton").GetComponent<GlassButton>().toggeImge.sprite.name);
 
         // A drag in the bottom third is ignored, higher up it turns the model.
         float yaw = cc.character.transform.eulerAngles.y;
@@ -55,7 +56,9 @@ public class DressingRoomTests
         Drag(1500);
         Assert.Equal(yaw - 25, cc.character.transform.eulerAngles.y, 3);
 
-        // Unowned jacket 3 (1000 coins): previewed with its price tag, not saved.
+        // Unowned jackets 5 (1500 coins) and 3 (1000): previewed with their price tag, not saved.
+        Item("jacketGroup", 5).OnPointerClick(null);
+        Assert.Equal("1.5K", Find("PriceTag1/Price").GetComponent<Text>().text);
         Item("jacketGroup", 3).OnPointerClick(null);
         Assert.Equal(new[] { 0, 3, 0, 0 }, cc.getTmpConfig);
         Assert.True(TagShown(1));

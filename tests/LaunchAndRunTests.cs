@@ -155,6 +155,17 @@ public class LaunchAndRunTests
         Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Roll"));
 
         game.UpdateShields(2);
+        // Two quick mouse drags: a press that became a swipe is not the first tap of a double tap.
+        foreach (var dx in new[] { -200f, 200f })
+        {
+            Host.SetPointer(new Vector3(500, 900), true);
+            Host.Step();
+            Host.SetPointer(new Vector3(500 + dx, 900), true);
+            Host.Step();
+            Host.SetPointer(new Vector3(500 + dx, 900), false);
+            Host.Step();
+        }
+        Assert.Equal(2, game.shields.getValue);
         Touch(TouchPhase.Began, taps: 2);
         Assert.Equal(1, game.shields.getValue);
         Assert.True(game.shield);

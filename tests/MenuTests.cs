@@ -77,6 +77,7 @@ public class MenuTests
             Host.Step();
             settings = UnityEngine.Object.FindObjectOfType<SettingsController>();
             Assert.False(GameManager.instance.isMusicEnabled || GameManager.instance.isSoundsEnabled || GameManager.instance.source.enabled);
+            Assert.Equal(0f, AudioListener.volume);
             Assert.Equal("MusicOff", Sprite(settings, "Music"));
             Assert.Equal("SoundsOff", Sprite(settings, "Sounds"));
         }
@@ -127,6 +128,13 @@ public class MenuTests
         Ui.OnSettingsButtonPressed();
         UnityEngine.Random.InitState(14); // draws 4 <= 20%
         Ui.OnBackButtonPressed();
+        Assert.True(rate.activeSelf);
+        // The back key from a menu: the prompt raised on the launch screen stays shown.
+        Ui.ShowNotification(false);
+        Host.Run(10.5f);
+        Ui.OnShopButtonPressed();
+        UnityEngine.Random.InitState(14);
+        Escape();
         Assert.True(rate.activeSelf);
 
         Ui.OnDontShowRatePopupNotification();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Jobs 1 and 2: the intro into Main, and the saved progress that comes back at start.</summary>
@@ -65,6 +66,9 @@ public class StartTests
         Assert.Equal(4, gc.shields.getValue);
         Assert.Equal(1, gc.cases.getValue);
         Assert.Equal(321, Mathf.RoundToInt(gc.maxDistance.getValue));
+        // The launch screen shows the saved counters at once.
+        Assert.Equal("4", GameObject.Find("Shields").GetComponentInChildren<Text>().text);
+        Assert.Equal("321", GameObject.Find("BestDistance").GetComponentInChildren<Text>().text);
         Assert.True(gc.dailyModifer);
         Assert.Equal(new[] { 5f, 15f, 10f }, new[] { gc.t_magnet.maxTime, gc.t_modifier.maxTime, gc.t_shield.maxTime });
         Assert.Equal(MissionType.Run, gc.currentMission.GetMissionType());
