@@ -63,7 +63,8 @@ public static class MainScene
     static void BuildIntro()
     {
         var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform;
-        Set(Ui<IntroLogoController>("IntroLogo", canvas), "logoImages", new[] { Ui<Image>("StudioLogo", canvas), Ui<Image>("PublisherLogo", canvas) });
+        Set(Ui<IntroLogoController>("IntroLogo", canvas), "logoImages", new[] { Ui<Image>("StudioLogo", canvas), Ui<Image>("PublisherLogo", canvas) },
+            "imageFadeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 1f), new Keyframe(0.75f, 1f), new Keyframe(1f, 0f)));
     }
 
     static void BuildMain()

@@ -39,12 +39,12 @@ public class BuildCharacter : MonoBehaviour
             try {
                 GameObject clothe = Instantiate(cloth[category][config[(int)category]]);
                 SkinnedMeshRenderer smrCloth = clothe.GetComponentInChildren<SkinnedMeshRenderer>();
+                // The clothing copy is only needed to read its mesh and materials; Destroy waits
+                // for the end of the frame, and a copy without a renderer goes too.
+                Destroy(clothe);
 
                 mats.AddRange(smrCloth.materials);
                 AddingMeshToCombineInstancesAndBoneWeights(smrCloth);
-
-                // The clothing copy is only needed to read its mesh and materials.
-                Destroy(clothe);
             } catch (Exception) {
             }          
         }

@@ -230,7 +230,11 @@ public class CC : MonoBehaviour {
     {
         Debug.Log("Generate With Config ");
         if (character)
+        {
+            // The combined mesh is not an asset and goes with the character it was made for.
+            Destroy(character.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh);
             Destroy(character);
+        }
 
         // The old character's yaw is read after Destroy, which still works because Destroy takes
         // effect at the end of the frame; firstTime faces it to 180 degrees instead.
@@ -261,13 +265,13 @@ public class CC : MonoBehaviour {
                 GameObject cloth1 = Instantiate(cloth[cat][_config[(int)cat]]) as GameObject;
 
                 SkinnedMeshRenderer smr = cloth1.GetComponentInChildren<SkinnedMeshRenderer>();
+                // The clothing instance is only needed for its mesh and materials; the combined
+                // mesh keeps the shared mesh reference. Destroy waits for the end of the frame.
+                Destroy(cloth1);
 
                 matList.AddRange(smr.materials);
                 Debug.Log("combine " + cat.ToString());
                 AddingMeshToCombineInstancesAndBoneWeights(smr);
-                // The clothing instance is only needed for its mesh and materials; the combined
-                // mesh keeps the shared mesh reference.
-                Destroy(cloth1);
             }
             catch
             {

@@ -7,8 +7,8 @@ public class CamTarget : MonoBehaviour {
 
     void Update ()
     {
-        // Moves a fraction of the remaining gap each frame: at 60 fps, 50/60 ≈ 0.83 of it.
-        lerpPos = (target.position - transform.position) * (Time.deltaTime * camSpeed);
+        // Moves a fraction of the remaining gap each frame: at 60 fps, 50/60 ≈ 0.83 of it; below 50 fps, all of it.
+        lerpPos = (target.position - transform.position) * Mathf.Min(Time.deltaTime * camSpeed, 1f);
         transform.position += lerpPos;
     }
 }

@@ -398,7 +398,7 @@ public class CanvasUI : UIBase {
 	private IEnumerator StartGame(bool useWaiting)
 	{
 	 string selectedCharacterName = Selector.instance.GetNameSelected();
-		// With nothing selected, only the flags are reset.
+		// With nothing selected, the loading bar and Go text are put back along with the flags.
 		if (selectedCharacterName != string.Empty)
 		{
 			var objectMoveView = FindObjectOfType<ObjectsMoveView>();
@@ -456,6 +456,11 @@ public class CanvasUI : UIBase {
 			Selector.instance.ClearNameSelected();
 			
 			GameController.instance.Go();
+		}
+		else
+		{
+			loadingBar.gameObject.SetActive(false);
+			goButtonText.gameObject.SetActive(true);
 		}
 		startGameProcess = false;
 		blockPanel.gameObject.SetActive(false);

@@ -15,7 +15,7 @@ public class CoundownController : MonoBehaviour
 
     public void SetTime(float time)
     {
-	    // Shows whole seconds while at least 1 remains, then "Go!". For example, 2.4 shows as "2".
-	    text.text = time >= 1f ? time.ToString("f0") : "Go!";
+	    // Shows whole seconds while at least 1 remains, then "Go!". For example, 2.7 shows as "2".
+	    text.text = time >= 1f ? Mathf.FloorToInt(time).ToString() : "Go!";
     }
 }

@@ -63,7 +63,7 @@ public class EnemyCarGroup : MonoBehaviour {
         if(usePlayerSpeed)
             transform.position += axis * GameController.instance.speed * playerSpeedMod * Time.fixedDeltaTime * Time.timeScale;
         else
-            transform.position += axis * speed * Time.timeScale;
+            transform.position += axis * speed * Time.fixedDeltaTime * Time.timeScale;
 
         // Unlike CarSignal, this horn ignores the sound setting.
         if (signalClip && !isSignalPlayed && Vector3.Distance(transform.position, target.position) <= soundDistance)

@@ -260,7 +260,6 @@ public class GameController : MonoBehaviour
 			currentMission.SetProgress (count);
 			if (currentMission.sucseed) {
 				int coins = (Mathf.RoundToInt (currentMission.GetNumericIndicator () * 0.75f));
-                OnMissionCompleted.Invoke(coins);
 				PlayerPrefs.SetInt ("MISSION_COLLECT", currentMission.GetNumericIndicator ());
 				var coinsPrize = new SecureInt(coins);
 				this.coins += coinsPrize;

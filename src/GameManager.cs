@@ -106,8 +106,8 @@ public class GameManager : MonoBehaviour
 			state = s;
 			break;
 		case GameState.GameState:
-			if (state == GameState.LaunchState) {
-				// Entering play from launch starts loading the Main scene in the background.
+			if (state == GameState.LaunchState || state == GameState.ShoppingState) {
+				// Entering play from launch or the shop starts loading the Main scene in the background.
 				SetAsyncLoading();
 			}
 			if (state == GameState.LaunchState || state == GameState.ShoppingState || state == GameState.Pause) {

@@ -46,6 +46,8 @@ public class GameOverPopupController : MonoBehaviour {
         // The ad button comes back every time the popup opens; it hides again only after an ad is
         // watched.
         watchAdButton.SetActive(true);
+        // Added on each enable and removed in OnDisable, so listeners never pile up.
+        GameController.OnCoinThisGameCountChanged.AddListener(OnCoinsUpdated);
 
         if (GameController.instance.foundCaseInCurrentGame)
         {
@@ -54,8 +56,7 @@ public class GameOverPopupController : MonoBehaviour {
                 GameController.instance.caseViewController = FindObjectOfType<CaseViewController>();
             }
 
-            // If a case is already opening, this returns before the coin listener is added, so the
-            // coin text will not update while the popup stays open.
+            // A case already opening is not opened again.
             if (GameController.instance.caseViewController.getIsOpreningProcess)
             {
                 return;
@@ -63,9 +64,6 @@ public class GameOverPopupController : MonoBehaviour {
 
             GameController.instance.caseViewController.OpenCase();
         }
-
-        // Added on each enable and removed in OnDisable, so listeners never pile up.
-        GameController.OnCoinThisGameCountChanged.AddListener(OnCoinsUpdated);
     }
 
     void OnDisable()

@@ -49,9 +49,10 @@ public class GidrantSteam : MonoBehaviour {
 			}
 		}
 		if (emitter.emit) {
-			// Stops once the player is more than 3 units past this object along z.
+			// Stops for good once the player is more than 3 units past this object along z.
 			if (getPc.gameObject.transform.position.z - transform.position.z > 3) {
 				emitter.emit = false;
+				active = false;
 			}
 		}
 	}

@@ -61,5 +61,12 @@ public class IntroLogoController : MonoBehaviour {
                 loadMainSceneAsync.allowSceneActivation = true;
             }
         }
+
+        // Only the current logo shows, faded in and out by the curve over its show time.
+        for (int i = 0; i < logoImages.Length; i++) {
+            Color c = logoImages[i].color;
+            c.a = i == currentImageIndex ? imageFadeCurve.Evaluate(timer / imageShowTime) : 0f;
+            logoImages[i].color = c;
+        }
     }
 }

@@ -39,12 +39,12 @@ public class PlatformSetting
         }
         else
         {
-            // Falls back to scanning for the first ready platform, but only the random index is
-            // shifted.
+            // Falls back to the first ready platform, moved one on when it was the last one picked.
             for (int i = 0; i < platforms.Length; i++)
             {
                 if (platforms[i].canBeGenerated)
                 {
+                    random = i;
                     if (i == lastPlatformIndex)
                     {
                         if (random < platforms.Length - 1)
@@ -195,6 +195,7 @@ public class PlatformSettingStack : MonoBehaviour
             {
                 if (platforms[i].canBeGenerated)
                 {
+                    random = i;
                     if (i == lastPlatformIndex)
                     {
                         if (random < platforms.Length - 1)

@@ -57,6 +57,7 @@ public class PlatformStack : MonoBehaviour
             {
                 if (platforms[i].canBeGenerated)
                 {
+                    random = i;
                     if (i == lastPlatformIndex)
                     {
                         if (random < platforms.Length - 1)

@@ -38,10 +38,10 @@ public class Rotator : MonoBehaviour
         {
             transform.Rotate(rotateAround, rotationSpeed);
 
-            // The height offset is added every step rather than set from a base value, so the
-            // object drifts and does not return to a fixed height.
+            // The height offset is added every step, a sine of time, so over each second it comes
+            // back to about where it started.
             if (useSinMove)
-                transform.position = new Vector3(transform.position.x, transform.position.y + Random.Range(amplitude * 0.5f, amplitude) * Mathf.Sin(2 * Mathf.PI * Time.time), transform.position.z);
+                transform.position = new Vector3(transform.position.x, transform.position.y + amplitude * Mathf.Sin(2 * Mathf.PI * Time.time), transform.position.z);
         }
     }
 }

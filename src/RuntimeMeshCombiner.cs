@@ -37,8 +37,8 @@ public class RuntimeMeshCombiner : MonoBehaviour {
 		MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
 		foreach (MeshFilter meshFilter in meshFilters)
 		{
-			// skip filters without a mesh
-			if(meshFilter.sharedMesh == null ) continue;
+			// skip filters without a mesh or material
+			if(meshFilter.sharedMesh == null || meshFilter.GetComponent<Renderer>().sharedMaterial == null) continue;
 
 			CombineInstance combine = new CombineInstance() { };
 			combine.mesh = meshFilter.sharedMesh;

@@ -84,7 +84,7 @@ public class SPlayerPrefs
 
 	public static void SetFloat(string key, float value)
 	{
-		PlayerPrefs.SetString(md5(key), encrypt(value.ToString()));
+		PlayerPrefs.SetString(md5(key), encrypt(value.ToString(CultureInfo.InvariantCulture)));
 	}
 
 	#endregion

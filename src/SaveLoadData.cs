@@ -132,7 +132,7 @@ public class SaveLoadData : MonoBehaviour
 
 	public static int[] LoadClothConfig(string key){
         string serializationData = string.Empty;
-        if (!SPlayerPrefs.HasKey("APPLY_SECURE"))
+        if (!SPlayerPrefs.HasKey(key))
         {
             serializationData = PlayerPrefs.GetString(key);
             SPlayerPrefs.SetString("APPLY_SECURE", "APPLY_SECURE_VALUE");

@@ -25,7 +25,7 @@ public static class ScreenShotMaker
         Texture2D screenTexture = new Texture2D(size,size);
         // The rect starts at height minus width, so on a portrait screen of 1080x1920 it starts at
         // y = 840.
-        screenTexture.ReadPixels(new Rect(0, (Screen.height-size), size, Screen.height), 0, 0);
+        screenTexture.ReadPixels(new Rect(0, (Screen.height-size), size, size), 0, 0);
         screenTexture.Apply();
         
 		// Both fields hold the same PNG encoding; the watermark is not applied here.
@@ -54,8 +54,7 @@ public static class ScreenShotMaker
     {
         Texture2D merged = new Texture2D(background.width, background.height);
         float scale = 1f;
-        // The scale makes the watermark width match the background when the watermark is wider;
-        // when it is narrower the ratio is inverted and shrinks it further.
+        // The scale makes the watermark width match the background, whether wider or narrower.
         if (background.width < watermark.width)
         {
             scale = (float)background.width / (float)watermark.width;
@@ -63,7 +62,7 @@ public static class ScreenShotMaker
 
         if (background.width > watermark.width)
         {
-            scale = (float)watermark.width / (float)background.width;
+            scale = (float)background.width / (float)watermark.width;
         }
 
         watermark = ResizeTexture(watermark, true, scale);
@@ -84,9 +83,8 @@ public static class ScreenShotMaker
 
                 if (x >= offset_X && y >= offset_Y)
                 {
-                    // The watermark is sampled at background coordinates, not shifted by the
-                    // offsets, so its pixel lookup differs from its placement.
-                    watermarkColor = watermark.GetPixel(x, y) * watermark.GetPixel(x, y).a;
+                    // The watermark is sampled shifted by the offsets, matching its placement.
+                    watermarkColor = watermark.GetPixel(x - offset_X, y - offset_Y) * watermark.GetPixel(x - offset_X, y - offset_Y).a;
                 }
 
 

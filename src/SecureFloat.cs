@@ -4,9 +4,9 @@ using UnityEngine;
 public class SecureFloat
 {
 	[SerializeField]
-	private float offset;
+	private double offset;
 	[SerializeField]
-	private float m_value;
+	private double m_value;
 
 	public SecureFloat(float value)
 	{
@@ -16,7 +16,7 @@ public class SecureFloat
 
 	public float getValue
 	{
-		get {return m_value + offset;}
+		get {return (float)(m_value + offset);}
 	}
 
 	public void Dispose()
@@ -52,11 +52,11 @@ public class SecureFloat
 	}
 	public static bool operator == (SecureFloat i1, SecureFloat i2)
 	{
-		return i1.getValue == i2.getValue;
+		return ReferenceEquals(i1, null) || ReferenceEquals(i2, null) ? ReferenceEquals(i1, i2) : i1.getValue == i2.getValue;
 	} 
 	public static bool operator != (SecureFloat i1, SecureFloat i2)
 	{
-		return i1.getValue != i2.getValue;
+		return ReferenceEquals(i1, null) || ReferenceEquals(i2, null) ? !ReferenceEquals(i1, i2) : i1.getValue != i2.getValue;
 	}
 	public static bool operator >= (SecureFloat i1, SecureFloat i2)
 	{

@@ -66,11 +66,11 @@ public class SecureInt
 	}
 	public static bool operator == (SecureInt i1, SecureInt i2)
 	{
-		return i1.getValue == i2.getValue;
+		return ReferenceEquals(i1, null) || ReferenceEquals(i2, null) ? ReferenceEquals(i1, i2) : i1.getValue == i2.getValue;
 	}
 	public static bool operator != (SecureInt i1, SecureInt i2)
 	{
-		return i1.getValue != i2.getValue;
+		return ReferenceEquals(i1, null) || ReferenceEquals(i2, null) ? !ReferenceEquals(i1, i2) : i1.getValue != i2.getValue;
 	}
 	public static SecureInt operator ++ (SecureInt i1)
 	{

@@ -12,10 +12,11 @@ public class TapToPlayButtonController : MonoBehaviour {
 	}
 
 	public void OnPointerUp() {
-		m_pointerEnter = false;
-		// A release within 20 px of the press counts as a tap and starts the game.
-		if ((Input.mousePosition - startPos).magnitude < 20)
+		// A release within 20 px of the press counts as a tap and starts the game, unless a swipe
+		// already flipped the carousel.
+		if (m_pointerEnter && (Input.mousePosition - startPos).magnitude < 20)
 			Play();
+		m_pointerEnter = false;
 	}
 
 	void Update() {

@@ -25,9 +25,8 @@ public class uvScroll : MonoBehaviour
 
 	void Update()
 	{
-        // The offset only advances during play and stops at game over; speedMul is not part of
-        // this product.
-        offset += Time.deltaTime * speed * (GameManager.instance.state == GameState.GameState ? (GameManager.instance.GameOver) ? 0 : 1 : 0);
+        // The offset only advances during play, at speed times speedMul, and stops at game over.
+        offset += Time.deltaTime * speed * speedMul * (GameManager.instance.state == GameState.GameState ? (GameManager.instance.GameOver) ? 0 : 1 : 0);
 
 		// Wrapping to [0,1) keeps the offset small so it does not lose float precision over long
 		// sessions.

@@ -292,9 +292,17 @@ public class LaunchAndRunTests
         }
         void NoRepeats(List<string> names) => Assert.All(names.Skip(1).Zip(names), p => Assert.NotEqual(p.First, p.Second));
 
-        // A ready platform idle over 10 picks past the chosen one's cooldown (5) takes over.
-        var alone = Setting(Setups("s", 6, 5));
-        var picks = Enumerable.Range(0, 300).Select(_ => alone.GetPlatformInternal().name).ToList();
+        // A ready platform idle over 10 picks past the chosen one's cooldown (5) takes over;
+        // one still cooling down is never picked while another is ready.
+        var setups = Setups("s", 6, 5);
+        var alone = Setting(setups);
+        var picks = Enumerable.Range(0, 300).Select(_ =>
+        {
+            var ready = setups.Where(s => s.canBeGenerated).Select(s => s.gameObject.name).ToList();
+            string name = alone.GetPlatformInternal().name;
+            Assert.True(ready.Count == 0 || ready.Contains(name), name + " picked while cooling down");
+            return name;
+        }).ToList();
         NoRepeats(picks);
         var last = new Dictionary<string, int>();
         for (int i = 0; i < picks.Count; last[picks[i]] = i++)

@@ -93,14 +93,14 @@ public class MenuTests
         try
         {
             File.WriteAllText(file, "A=b=c\r\nno pair here\n B = spaced \nA=again\nC=after");
-            // A repeated key throws and leaves the rest unread
-            Assert.Throws<ArgumentException>(() => LocalizationManager.LoadLocalization("tst"));
-            Assert.Equal("b", LocalizationManager.GetText("A"));
+            // A repeated key keeps its last value, and the rest is still read
+            LocalizationManager.LoadLocalization("tst");
+            Assert.Equal("again", LocalizationManager.GetText("A"));
             Assert.Equal("spaced", LocalizationManager.GetText("B"));
-            Assert.Equal("C", LocalizationManager.GetText("C"));
+            Assert.Equal("after", LocalizationManager.GetText("C"));
             Assert.Equal("Start game", LocalizationManager.GetText("START_GAME"));
             LocalizationManager.LoadLocalization("missing");
-            Assert.Equal("b", LocalizationManager.GetText("A"));
+            Assert.Equal("again", LocalizationManager.GetText("A"));
 
             // At start the system language picks the file, English otherwise
             CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");

@@ -161,6 +161,13 @@ public class MissionTests
         g.UpdateCoins(5, false);
         g.UpdateDistance(4);
         Assert.Equal(4, run.GetProgress());
+        int completed = 0;
+        UnityEngine.Events.UnityAction<int> count = prize => completed++;
+        GameController.OnMissionCompleted.AddListener(count);
+        g.currentMission = new Mission(MissionType.Collect, 20, 19);
+        g.UpdateCoins(1, false);
+        GameController.OnMissionCompleted.RemoveListener(count);
+        Assert.Equal(1, completed); // raised once
         GameManager.instance.GameOver = true;
         g.UpdateDistance(4);
         Assert.Equal(4, run.GetProgress());

@@ -96,6 +96,10 @@ public class PartsTests
         Assert.InRange(Vector3.Angle(Vector3.right, new Vector3(away.x, 0, away.z)), 85f, 98f); // 90 degrees a second
         Assert.InRange(away.y, -0.15f, 0.15f);
         Assert.Equal(Mathf.Sin(Time.time * 2f) * 1.5f, water.localScale.z, 3);
+        Time.timeScale = 3f; // slow frames: the camera reaches its target and holds there
+        cam.target.position = new Vector3(0, 0, 20);
+        Host.Step(2);
+        Assert.Equal(20f, cam.transform.position.z, 2);
 
         Quaternion before = rotator.rotation;
         Time.timeScale = 0.5f; // the rotator holds still while time is slowed
@@ -114,6 +118,8 @@ public class PartsTests
         var gidrant = Off("Gidrant", null, typeof(ParticleEmitter), typeof(AudioSource));
         var steam = gidrant.GetComponent<ParticleEmitter>();
         var steamTrigger = Off("SteamTrigger", gidrant.transform);
+        gidrant.transform.position = new Vector3(2, 0, 1000); // far ahead until the test moves it
+        gidrant.GetComponent<AudioSource>().clip = new AudioClip { length = 0.1f };
         Part<GidrantSteam>(gidrant, "emitter", steam, "aSource", gidrant.GetComponent<AudioSource>(), "probability", 100f, "trigger", steamTrigger);
         var metro = Off("Metro");
         var metroCam = new GameObject("MetroCamera").transform;
@@ -129,7 +135,7 @@ public class PartsTests
         Host.Run(0.25f);
         Assert.Equal(0.25f, Mathf.Repeat(scroll() - start, 1f), 2);
 
-        // Steam: on within 25 ahead of the player, off once 3 behind.
+        // Steam: on within 25 ahead of the player, off for good once 3 behind.
         Assert.True(steamTrigger.activeSelf);
         foreach (var (z, on) in new[] { (30f, false), (20f, true), (-5f, false) })
         {
@@ -138,6 +144,8 @@ public class PartsTests
             Assert.Equal(on, steam.emit);
         }
         Assert.True(gidrant.GetComponent<AudioSource>().isPlaying);
+        Host.Run(0.2f);
+        Assert.False(gidrant.GetComponent<AudioSource>().isPlaying || steam.emit); // the 0.1 s hiss is not started again
 
         // Fog: on the player's entry, fades from the target colour back to the default one.
         var fog = Off("FogTrigger", null, typeof(BoxCollider));

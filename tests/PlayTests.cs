@@ -184,12 +184,12 @@ public class PlayTests
         var group = cars.GetComponent<EnemyCarGroup>();
         Host.SetField(group, "signalClip", horn);
         Host.SetField(group, "axis", Vector3.back);
-        Host.SetField(group, "speed", 0.1f);
+        Host.SetField(group, "speed", 5f);
         var parked = new GameObject("Car", typeof(CarSignal));
         parked.transform.position = new Vector3(2, 1, p.position.z + 12);
         Host.SetField(parked.GetComponent<CarSignal>(), "signalClip", horn);
         Host.Run(0.7f);
-        Assert.Equal(carsZ - 35 * 0.1f, cars.transform.position.z, 0); // 0.1 a fixed step
+        Assert.Equal(carsZ - 0.7f * 5f, cars.transform.position.z, 0); // 5 a second
         Assert.Equal(1, cars.GetComponent<AudioSource>().oneShotCount);
         Assert.Equal(1, parked.GetComponent<AudioSource>().oneShotCount);
 
@@ -323,6 +323,13 @@ public class PlayTests
         Host.Step(2);
         Assert.Equal(GameState.ShoppingState, gm.state);
         Assert.NotNull(GameObject.Find("Canvas/ShopUI"));
+
+        // Into play straight from the shop: leaving (as the game-over popup does) loads Main again.
+        var shopCanvas = Object.FindObjectOfType<CanvasUI>();
+        gm.ChangeGameState(GameState.GameState);
+        gm.SetAllowToLoadLevel();
+        Host.Step(2);
+        Assert.NotEqual(shopCanvas, Object.FindObjectOfType<CanvasUI>());
     }
 
     [Fact]

@@ -6,6 +6,7 @@ using Xunit;
 public class StartTests
 {
     static bool InMain => Object.FindObjectOfType<GameManager>() != null;
+    static float Alpha(string logo) => GameObject.Find("Canvas/" + logo).GetComponent<Image>().color.a;
 
     static void Tap()
     {
@@ -19,7 +20,11 @@ public class StartTests
     {
         TestScene.Fresh();
         Host.LoadScene("Intro");
-        Host.Run(1.9f); // two logos of 1 s each
+        Host.Run(0.5f); // two logos of 1 s each, one at a time
+        Assert.Equal(new[] { 1f, 0f }, new[] { Alpha("StudioLogo"), Alpha("PublisherLogo") });
+        Host.Run(1f);
+        Assert.Equal(new[] { 0f, 1f }, new[] { Alpha("StudioLogo"), Alpha("PublisherLogo") });
+        Host.Run(0.4f);
         Assert.False(InMain);
         Host.Run(0.2f);
         Assert.True(InMain);

@@ -63,6 +63,9 @@ public class StorageTests
         x++;
         Assert.Equal(new[] { 3f, 2f, 1.25f, 5f }, new[] { x + y, x - y, x * y, x / y }.Select(v => (float)Math.Round(v.getValue, 3)));
         Assert.True(x > y && y < x && x >= y && y <= x && x != y);
+        Assert.True(x != null && !(x == null) && a != null && !(null == a));
+        for (int i = 0; i < 50; i++)
+            Assert.Equal(0.1f, new SecureFloat(0.1f).getValue);
     }
 
     [Fact]
@@ -82,19 +85,21 @@ public class StorageTests
         PlayerPrefs.SetFloat("maxdistance", 88f);
         PlayerPrefs.SetInt("BModifier", 20);
         PlayerPrefs.SetString("a_Max", "3|0|5|1|");
+        PlayerPrefs.SetString("b_Kristina", "10|24|9|10|");
         Assert.Equal(new[] { 40, 6, 2, 1 }, new[] { SaveLoadData.LoadCoinsCount(), SaveLoadData.LoadKeysCount(), SaveLoadData.LoadShieldCount(), SaveLoadData.LoadCasesCount() });
         Assert.Equal(88f, SaveLoadData.LoadMaxDistance());
         Assert.Equal(new[] { 5, 20, 5 }, SaveLoadData.LoadBoosters());
         Assert.Equal(new[] { 3, 0, 5, 1 }, SaveLoadData.LoadClothConfig("a_Max"));
 
-        // Secure values win over the plain ones; the cloth config is read securely from now on.
+        // Secure values win over the plain ones; every plain cloth config still loads until saved securely.
         SaveLoadData.SaveCoinsCount(41);
         SaveLoadData.SaveMaxDistance(99.6f);
         SaveLoadData.SaveBoosters(new[] { 10, 15, 20 });
         Assert.Equal(41, SaveLoadData.LoadCoinsCount());
         Assert.Equal(100f, SaveLoadData.LoadMaxDistance());
         Assert.Equal(new[] { 10, 15, 20 }, SaveLoadData.LoadBoosters());
-        Assert.Equal(new int[4], SaveLoadData.LoadClothConfig("a_Max"));
+        Assert.Equal(new[] { 3, 0, 5, 1 }, SaveLoadData.LoadClothConfig("a_Max"));
+        Assert.Equal(new[] { 10, 24, 9, 10 }, SaveLoadData.LoadClothConfig("b_Kristina"));
         SaveLoadData.SaveClothConfig("a_Max", new[] { 2, 24, 9, 10 });
         Assert.Equal(new[] { 2, 24, 9, 10 }, SaveLoadData.LoadClothConfig("a_Max"));
     }

@@ -37,7 +37,7 @@ namespace Localization
 		/// Runs once on load, before any scene object asks for text, so both dictionaries are
 		/// already filled.
 		/// </summary>
-		[RuntimeInitializeOnLoadMethod]
+		[RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
 		static void Initialize () {
 			Debug.Log("LocalizationManager start");
 			LoadLocalization(getSysLang, systemDictionary);
@@ -76,8 +76,8 @@ namespace Localization
 					Debug.LogWarning("There no = in line " + line);
 					continue;
 				}
-				// Add throws on a repeated key, which stops loading the rest of the file.
-				dictionary.Add(keyValue[0].Trim(), keyValue[1].Trim());
+				// A repeated key keeps its last value.
+				dictionary[keyValue[0].Trim()] = keyValue[1].Trim();
 			}
 		}
 

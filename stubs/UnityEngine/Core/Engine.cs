@@ -410,19 +410,21 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform.parent == null && go.isScene && !go.keep) DestroyNow(go);
             }
             sceneIndex = scenes.Keys.ToList().IndexOf(name);
-            // [RuntimeInitializeOnLoadMethod] methods run once, before the first scene's objects ask for what they set up.
-            if (!initialized)
+            // [RuntimeInitializeOnLoadMethod] methods run once: BeforeSceneLoad ones before the first scene is built,
+            // the rest after its objects' Awake.
+            var methods = initialized ? new MethodInfo[0] : typeof(Object).Assembly.GetTypes().OrderBy(t => t.FullName, StringComparer.Ordinal)
+                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)).ToArray();
+            initialized = true;
+            void Initialize(RuntimeInitializeLoadType type)
             {
-                initialized = true;
-                var methods = typeof(Object).Assembly.GetTypes().OrderBy(t => t.FullName, StringComparer.Ordinal)
-                    .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false));
-                foreach (var m in methods)
+                foreach (var m in methods.Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>().loadType == type))
                 {
                     try { m.Invoke(null, null); }
                     catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                 }
             }
+            Initialize(RuntimeInitializeLoadType.BeforeSceneLoad);
             building = true;
             try { scenes[name](); }
             finally { building = false; }
@@ -430,6 +432,7 @@ namespace UnityEngine
             {
                 if (!go.destroyed && go.transform.parent == null) Refresh(go);
             }
+            Initialize(RuntimeInitializeLoadType.AfterSceneLoad);
             if (sendLoaded) foreach (var m in live.ToArray()) if (m.live) Send(m, "OnLevelWasLoaded", sceneIndex);
         }
 
