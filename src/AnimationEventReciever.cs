@@ -116,7 +116,7 @@ public class AnimationEventReciever : MonoBehaviour
     /// stays true. It is removed once GameOver turns false. If no "DEF-head" object exists, the
     /// Find returns null and the next line throws.
     /// </summary>
-    IEnumerator waitForGameNotFuckingOver(UnityEngine.Events.UnityAction callack)
+    IEnumerator waitForGameNotFuckingOver(UnityEngine.Events.UnityAction callback)
     {
 		var head = GameObject.Find("DEF-head");
         var effect = Instantiate(getBirdEffectPrefab, head.transform.position, Quaternion.identity) as GameObject;
@@ -126,7 +126,7 @@ public class AnimationEventReciever : MonoBehaviour
             yield return null;
         }
         Destroy(effect);
-		callack();
+		callback();
     }
     
     public void ToggleGlasses()

@@ -133,16 +133,16 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler
         }
 
         // toParse is "category@id". Both parts must parse as integers or int.Parse throws.
-        var splt = toParse.Split('@');
+        var parts = toParse.Split('@');
 
-        int index = int.Parse(splt[0]);
+        int category = int.Parse(parts[0]);
         
         // Category 4 with id 1 counts as active only when tmp config slots 0 to 3 are 10, 24, 9
         // and 10. Any other id in category 4 is never active.
-        if (index == 4)
+        if (category == 4)
         {
-            int i = int.Parse(splt[1]);
-            switch (i)
+            int id = int.Parse(parts[1]);
+            switch (id)
             {
                 case 1:
                     if (getCC.getTmpConfig[0] == 10
@@ -163,10 +163,10 @@ public class ButtonHandler : MonoBehaviour, IPointerClickHandler
         }
         else
         {
-            int id = int.Parse(splt[1]);
+            int id = int.Parse(parts[1]);
 
             // The category number doubles as the index into the tmp config.
-            if (getCC.getTmpConfig[index] == id)
+            if (getCC.getTmpConfig[category] == id)
             {
                 statusImage.sprite = checkBlue;
                 return true;

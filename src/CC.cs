@@ -239,9 +239,9 @@ public class CC : MonoBehaviour {
         // The old character's yaw is read after Destroy, which still works because Destroy takes
         // effect at the end of the frame; firstTime faces it to 180 degrees instead.
         character = Instantiate(root, this.transform.position, Quaternion.Euler(this.transform.eulerAngles.x,firstTime==true?180:character.transform.eulerAngles.y,this.transform.eulerAngles.z));
-        Animator ca = character.GetComponent<Animator>();
+        Animator animator = character.GetComponent<Animator>();
 
-        ca.Play("LoopCellPhone", 0, forceNormalizedTime);
+        animator.Play("LoopCellPhone", 0, forceNormalizedTime);
 
         SkinnedMeshRenderer smrComb = character.GetComponentInChildren<SkinnedMeshRenderer>();
 
@@ -262,12 +262,12 @@ public class CC : MonoBehaviour {
             // so that category is left out of the combined mesh.
             try
             {
-                GameObject cloth1 = Instantiate(cloth[cat][_config[(int)cat]]) as GameObject;
+                GameObject clothInstance = Instantiate(cloth[cat][_config[(int)cat]]) as GameObject;
 
-                SkinnedMeshRenderer smr = cloth1.GetComponentInChildren<SkinnedMeshRenderer>();
+                SkinnedMeshRenderer smr = clothInstance.GetComponentInChildren<SkinnedMeshRenderer>();
                 // The clothing instance is only needed for its mesh and materials; the combined
                 // mesh keeps the shared mesh reference. Destroy waits for the end of the frame.
-                Destroy(cloth1);
+                Destroy(clothInstance);
 
                 matList.AddRange(smr.materials);
                 Debug.Log("combine " + cat.ToString());

@@ -94,11 +94,11 @@ public class CanvasUI : UIBase {
 	
 	protected override void OnCharNameChanged(string name)
 	{
-		var splt = name.Split('_');
+		var parts = name.Split('_');
 		// Names without '_' leave the text unchanged. "a_Bob(Clone)" shows as "Bob".
-		if (splt.Length > 1)
+		if (parts.Length > 1)
 		{
-			charNameText.text = splt[1].Replace("(Clone)", string.Empty);
+			charNameText.text = parts[1].Replace("(Clone)", string.Empty);
 		}
 	}
 

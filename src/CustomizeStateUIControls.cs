@@ -21,9 +21,9 @@ public class CustomizeStateUIControls : MonoBehaviour
         }
         else
         {
-            GameObject chat = Selector.instance.selectedObject;
-            AnimationEventReciever myObject = chat.GetComponent<AnimationEventReciever>();
-            buttonGlass.gameObject.SetActive(myObject.hasGlasses);
+            GameObject selectedCharacter = Selector.instance.selectedObject;
+            AnimationEventReciever eventReciever = selectedCharacter.GetComponent<AnimationEventReciever>();
+            buttonGlass.gameObject.SetActive(eventReciever.hasGlasses);
         }
     }
     private CanvasUI canvasUI;
@@ -63,10 +63,10 @@ public class CustomizeStateUIControls : MonoBehaviour
         {
             t.transform.parent.gameObject.SetActive(false);
         }
-        GameObject chat1 = Selector.instance.selectedObject;
-        AnimationEventReciever myObject1 = chat1.GetComponent<AnimationEventReciever>();
-        buttonGlass.gameObject.SetActive(myObject1.hasGlasses);
-        buttonGlass.Setup(myObject1.isEnabled);
+        GameObject selectedCharacter = Selector.instance.selectedObject;
+        AnimationEventReciever eventReciever = selectedCharacter.GetComponent<AnimationEventReciever>();
+        buttonGlass.gameObject.SetActive(eventReciever.hasGlasses);
+        buttonGlass.Setup(eventReciever.isEnabled);
         // The looks button stays hidden while the carousel is at index 6.
         looksButton.SetActive(ObjectsMoveView.instance.getCurrentIndex != 6);
     }
@@ -92,9 +92,9 @@ public class CustomizeStateUIControls : MonoBehaviour
 
         button.SetBgImage(bgImage_active);
 
-        string[] array = toParse.Split('@');
-        int category = int.Parse(array[0]);
-        int itemID = int.Parse(array[1]);
+        string[] parts = toParse.Split('@');
+        int category = int.Parse(parts[0]);
+        int itemID = int.Parse(parts[1]);
 
         // Categories 0 to 3 each have their own price tag; any higher category goes through the
         // branch below, which uses tags[4].

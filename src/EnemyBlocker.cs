@@ -104,26 +104,26 @@ public class EnemyBlocker : MonoBehaviour
         int lostCoins = Mathf.CeilToInt(GameController.instance.coinsThisGame.getValue * 0.1f);
         GameController.instance.UpdateCoins(-lostCoins, false);
 
-        GameObject _coins = (Instantiate(PlayerParticleControl.GetEffect("CoinHitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f, Quaternion.identity)) as GameObject;
-        GameObject _effect = (Instantiate(PlayerParticleControl.GetEffect("HitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f + Vector3.down, Quaternion.identity)) as GameObject;
+        GameObject coinEffect = (Instantiate(PlayerParticleControl.GetEffect("CoinHitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f, Quaternion.identity)) as GameObject;
+        GameObject hitEffect = (Instantiate(PlayerParticleControl.GetEffect("HitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f + Vector3.down, Quaternion.identity)) as GameObject;
 
-        _coins.transform.SetParent(holder.root);
-        _effect.transform.SetParent(holder.root);
+        coinEffect.transform.SetParent(holder.root);
+        hitEffect.transform.SetParent(holder.root);
 
-        ParticleSystem coin_ = _coins.GetComponent<ParticleSystem>() as ParticleSystem;
+        ParticleSystem coinParticles = coinEffect.GetComponent<ParticleSystem>() as ParticleSystem;
 
-        coin_.Emit(Mathf.Clamp(lostCoins, 0,  15));
+        coinParticles.Emit(Mathf.Clamp(lostCoins, 0,  15));
 
-        Destroy(_coins, 1f);
-        Destroy(_effect, 2f);
+        Destroy(coinEffect, 1f);
+        Destroy(hitEffect, 2f);
 
         Vibration.Vibrate();
     }
 
     private void HandlePlayerKick(UserInteraction userInteraction)
     {
-        GameObject _effect = (Instantiate(PlayerParticleControl.GetEffect("KickEffect"), userInteraction.hips.position + Vector3.back, Quaternion.identity)) as GameObject;
-        Destroy(_effect, 1f);
+        GameObject kickEffect = (Instantiate(PlayerParticleControl.GetEffect("KickEffect"), userInteraction.hips.position + Vector3.back, Quaternion.identity)) as GameObject;
+        Destroy(kickEffect, 1f);
         userInteraction.PlayerKickSound();
         GameManager.instance.GameOver = true;
         SaveLoadData.SaveMaxDistance(GameController.instance.maxDistance.getValue);

@@ -34,11 +34,11 @@ public class EnemyCarGroup : MonoBehaviour {
         {
             // Picks a random lane per child; only left and right move x, any other lane puts the
             // child at x = 0.
-            Line n = (Line)Random.Range(0, System.Enum.GetValues(typeof(Line)).Length);
+            Line lane = (Line)Random.Range(0, System.Enum.GetValues(typeof(Line)).Length);
 
             float lineX = 0;
 
-            switch (n)
+            switch (lane)
             {
                 case Line.left:
                     lineX = -2f;

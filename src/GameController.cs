@@ -130,10 +130,10 @@ public class GameController : MonoBehaviour
 			if (currentMission.sucseed) {
 				// Reward is 75% of the mission target, rounded. For example, target 1000 gives 750
 				// coins.
-				int coins = (Mathf.RoundToInt (currentMission.GetNumericIndicator () * 0.75f));
+				int reward = (Mathf.RoundToInt (currentMission.GetNumericIndicator () * 0.75f));
 				PlayerPrefs.SetInt ("MISSION_RUN", currentMission.GetNumericIndicator ());
 				Debug.LogWarning ("MissionComleted");
-				var coinsPrize = new SecureInt(coins);
+				var coinsPrize = new SecureInt(reward);
 				this.coins += coinsPrize;
 				this.coinsThisGame += coinsPrize;
                 OnCoinCountChanged.Invoke();
@@ -141,7 +141,7 @@ public class GameController : MonoBehaviour
 				SaveLoadData.SaveCoinsCount (this.coins.getValue);
 				// A completed mission is replaced at once by a newly generated one.
 				currentMission = GenerateMissions.Generate ();
-                OnMissionCompleted.Invoke(coins);
+                OnMissionCompleted.Invoke(reward);
 			}
 		}
         OnDistanceUpdated.Invoke();
@@ -259,9 +259,9 @@ public class GameController : MonoBehaviour
 		if (GameManager.instance.state == GameState.GameState && !GameManager.instance.GameOver && currentMission.GetMissionType() == MissionType.Collect) {
 			currentMission.SetProgress (count);
 			if (currentMission.sucseed) {
-				int coins = (Mathf.RoundToInt (currentMission.GetNumericIndicator () * 0.75f));
+				int reward = (Mathf.RoundToInt (currentMission.GetNumericIndicator () * 0.75f));
 				PlayerPrefs.SetInt ("MISSION_COLLECT", currentMission.GetNumericIndicator ());
-				var coinsPrize = new SecureInt(coins);
+				var coinsPrize = new SecureInt(reward);
 				this.coins += coinsPrize;
 				this.coinsThisGame += coinsPrize;
                 OnCoinCountChanged.Invoke();
@@ -366,12 +366,12 @@ public class GameController : MonoBehaviour
     {
         if (t_magnet.maxTime < 30f)
         {
-            int c = GetNextCostByCurrentLevel(t_magnet.maxTime) ;
-            if (coins.getValue >= c)
+            int cost = GetNextCostByCurrentLevel(t_magnet.maxTime) ;
+            if (coins.getValue >= cost)
             {
-                Debug.Log("Magnet apgraded with " + c.ToString() );
+                Debug.Log("Magnet apgraded with " + cost.ToString() );
                 // Modifiers are off so the full price is deducted.
-                UpdateCoins(-c, false);
+                UpdateCoins(-cost, false);
                 t_magnet.SetTime(Mathf.FloorToInt(t_magnet.maxTime + 5f));
                 SaveBoosters(); 
                 return true;
@@ -385,11 +385,11 @@ public class GameController : MonoBehaviour
     {
         if (t_shield.maxTime < 30f)
         {
-            int c = GetNextCostByCurrentLevel(t_shield.maxTime);
-            if (coins.getValue >= c)
+            int cost = GetNextCostByCurrentLevel(t_shield.maxTime);
+            if (coins.getValue >= cost)
             {
-                Debug.Log("Shield apgraded with " + c.ToString());
-                UpdateCoins(-c, false);
+                Debug.Log("Shield apgraded with " + cost.ToString());
+                UpdateCoins(-cost, false);
 
                 t_shield.SetTime(Mathf.FloorToInt(t_shield.maxTime + 5f));
                 SaveBoosters();
@@ -404,11 +404,11 @@ public class GameController : MonoBehaviour
     {
         if (t_modifier.maxTime < 30f)
         {
-            int c = GetNextCostByCurrentLevel(t_modifier.maxTime);
-            if (coins.getValue >= c)
+            int cost = GetNextCostByCurrentLevel(t_modifier.maxTime);
+            if (coins.getValue >= cost)
             {
-                Debug.Log("Modifer apgraded with " + c.ToString());
-                UpdateCoins(-c, false);
+                Debug.Log("Modifer apgraded with " + cost.ToString());
+                UpdateCoins(-cost, false);
 
                 t_modifier.SetTime(Mathf.FloorToInt(t_modifier.maxTime + 5f));
                 SaveBoosters();

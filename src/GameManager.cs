@@ -67,19 +67,19 @@ public class GameManager : MonoBehaviour
             // not count a second crash.
             if (value && (value != m_gameOver))
             {
-                int i = Mathf.RoundToInt(GameController.instance.distance.getValue);
-                int m = MissionSystem.Mission.GetMission(MissionSystem.Types.RunDistance).targetProgress;
+                int distance = Mathf.RoundToInt(GameController.instance.distance.getValue);
+                int distanceTarget = MissionSystem.Mission.GetMission(MissionSystem.Types.RunDistance).targetProgress;
                 // Distance and jump missions are completed only when their target was reached in
                 // this run.
-                if (i >= m)
+                if (distance >= distanceTarget)
                 {
-                    MissionSystem.Mission.SetMissionProgress(MissionSystem.Types.RunDistance, m);
+                    MissionSystem.Mission.SetMissionProgress(MissionSystem.Types.RunDistance, distanceTarget);
                 }
-                int c = Mathf.RoundToInt(GameController.instance.jumps.getValue);
-                int d = MissionSystem.Mission.GetMission(MissionSystem.Types.Jump).targetProgress;
-                if (c >= d)
+                int jumps = Mathf.RoundToInt(GameController.instance.jumps.getValue);
+                int jumpTarget = MissionSystem.Mission.GetMission(MissionSystem.Types.Jump).targetProgress;
+                if (jumps >= jumpTarget)
                 {
-                    MissionSystem.Mission.SetMissionProgress(MissionSystem.Types.Jump, d);
+                    MissionSystem.Mission.SetMissionProgress(MissionSystem.Types.Jump, jumpTarget);
                 }
 
                 MissionSystem.Mission.IncrementMissionProgress(MissionSystem.Types.GetCrash);

@@ -7,16 +7,16 @@ public class LoadGameResources : MonoBehaviour {
 	
 	public static Dictionary<CategoryClothing, GameObject[]> LoadCloth(){ 
 		Dictionary<CategoryClothing, GameObject[]> cloths = new Dictionary<CategoryClothing, GameObject[]>();
-		foreach(CategoryClothing val in Enum.GetValues(typeof(CategoryClothing))){
-			cloths.Add(val, Resources.LoadAll<GameObject>("Cloth/" + val.ToString()));
+		foreach(CategoryClothing category in Enum.GetValues(typeof(CategoryClothing))){
+			cloths.Add(category, Resources.LoadAll<GameObject>("Cloth/" + category.ToString()));
 		}
 		return cloths;
 	}
 
 	public static Dictionary<CategoryClothing, GameObject[]> LoadFemaleCloth(){ 
 		Dictionary<CategoryClothing, GameObject[]> cloths = new Dictionary<CategoryClothing, GameObject[]>();
-		foreach(CategoryClothing val in Enum.GetValues(typeof(CategoryClothing))){
-			cloths.Add(val, Resources.LoadAll<GameObject>("FemaleCloth/" + val.ToString()));
+		foreach(CategoryClothing category in Enum.GetValues(typeof(CategoryClothing))){
+			cloths.Add(category, Resources.LoadAll<GameObject>("FemaleCloth/" + category.ToString()));
 		}
 		return cloths;
 	}

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class Outfitter : MonoBehaviour {
 
 
-    CharacterDemoController ac;
+    CharacterDemoController character;
     int oldWeaponIndex;
 
 	// Stores mesh for different weapon slots
@@ -15,7 +15,7 @@ public class Outfitter : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// WeaponState is used as an index into weapons, so it must stay below weapons.Count.
-		ac = GetComponentInChildren<CharacterDemoController>();
+		character = GetComponentInChildren<CharacterDemoController>();
 
 		// Update additional weapons
 		for(int i = 0; i < weapons.Count; i++) {
@@ -28,11 +28,11 @@ public class Outfitter : MonoBehaviour {
 		}
 
 		// Activate Default Weapon Model
-		for(int i = 0; i < weapons[ac.WeaponState].models.Count; i++) {
+		for(int i = 0; i < weapons[character.WeaponState].models.Count; i++) {
 			// Enable Renderers
-			weapons[ac.WeaponState].models[i].enabled = true;
+			weapons[character.WeaponState].models[i].enabled = true;
 		}
-		oldWeaponIndex = ac.WeaponState;
+		oldWeaponIndex = character.WeaponState;
 	}
 
 	// Update is called once per frame
@@ -40,7 +40,7 @@ public class Outfitter : MonoBehaviour {
 
 		// Renderers are only toggled when the state changes, not every frame; the old slot is
 		// hidden before the new one is shown.
-		if (ac.WeaponState != oldWeaponIndex)
+		if (character.WeaponState != oldWeaponIndex)
 		{
 			// Disable Mesh
 			for(int i = 0; i < weapons[oldWeaponIndex].models.Count; i++) {
@@ -49,12 +49,12 @@ public class Outfitter : MonoBehaviour {
 			}
 			
 			// Enable Mesh
-			for(int i = 0; i < weapons[ac.WeaponState].models.Count; i++) {
+			for(int i = 0; i < weapons[character.WeaponState].models.Count; i++) {
 				// Enable Renderers
-				weapons[ac.WeaponState].models[i].enabled = true;
+				weapons[character.WeaponState].models[i].enabled = true;
 			}
 		// Update Variables
-		oldWeaponIndex = ac.WeaponState;
+		oldWeaponIndex = character.WeaponState;
 
 		}
 	}

@@ -15,13 +15,13 @@ public static class PlayerParticleControl
 	}
     public static GameObject GetEffect(string resourceName)
     {
-        foreach (var instance in cachedObjects)
+        foreach (var cached in cachedObjects)
         {
             // Cache hits match on the asset name, which is the file name without the "Effects/"
             // path.
-            if (instance.name == resourceName)
+            if (cached.name == resourceName)
             {
-                return instance;
+                return cached;
             }
         }
         

@@ -16,11 +16,11 @@ public class SaveLoadData : MonoBehaviour
 		GameObject[] characters = Resources.LoadAll<GameObject>("Character");
 		foreach(GameObject go in characters)
 		{
-			string result = go.name.Remove (0, 2);
-			RegisterCloth (result + "@0@0");
-			RegisterCloth (result + "@1@0");
-			RegisterCloth (result + "@2@0");
-			RegisterCloth (result + "@3@0");
+			string characterName = go.name.Remove (0, 2);
+			RegisterCloth (characterName + "@0@0");
+			RegisterCloth (characterName + "@1@0");
+			RegisterCloth (characterName + "@2@0");
+			RegisterCloth (characterName + "@3@0");
 		}
 		Resources.UnloadUnusedAssets ();
 	}
@@ -180,24 +180,24 @@ public class SaveLoadData : MonoBehaviour
 
 	public static void SaveMission(Mission mission)
 	{
-		int[] mtrx = new int[3];
-		mtrx [0] = (int)mission.GetMissionType ();
-		mtrx [1] = mission.GetNumericIndicator ();
-		mtrx [2] = Mathf.RoundToInt(mission.GetProgress());
-		string data = SerializationConfig (mtrx);
+		int[] values = new int[3];
+		values [0] = (int)mission.GetMissionType ();
+		values [1] = mission.GetNumericIndicator ();
+		values [2] = Mathf.RoundToInt(mission.GetProgress());
+		string data = SerializationConfig (values);
 		PlayerPrefs.SetString ("mission", data);
 	}
 	public static Mission LoadMission()
 	{
 		if (PlayerPrefs.HasKey ("mission")) {
 			string data = PlayerPrefs.GetString ("mission");
-			int[] mtrx = DeserializationConfig (data);
-			if (mtrx [0] == 0) {
-				Mission mission = new Mission (MissionType.Collect, mtrx [1], mtrx[2]);
+			int[] values = DeserializationConfig (data);
+			if (values [0] == 0) {
+				Mission mission = new Mission (MissionType.Collect, values [1], values[2]);
 				return mission;
 			}
-			if (mtrx [0] == 1) {
-				Mission mission = new Mission (MissionType.Run, mtrx [1], mtrx[2]);
+			if (values [0] == 1) {
+				Mission mission = new Mission (MissionType.Run, values [1], values[2]);
 				return mission;
 			}
 		}

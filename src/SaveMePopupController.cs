@@ -74,16 +74,16 @@ public class SaveMePopupController : MonoBehaviour {
 
 		// if has life
 		if (GameController.instance.key.getValue > 0) {
-			ToggleDialogViev(false);
+			ToggleDialogView(false);
 		}
 		// if no life
 		else {
 			
 			//first time
 			if (!adUsedThisGame && AdColonyControls.isAdvertAvailable)
-				ToggleDialogViev(true);
+				ToggleDialogView(true);
 			else
-				ToggleDialogViev(false);
+				ToggleDialogView(false);
 		}
 
 		OnKeysUpdated();
@@ -127,11 +127,11 @@ public class SaveMePopupController : MonoBehaviour {
 	[ContextMenu("Test")]
 	public void TestToglleDialog() {
 		dir = !dir;
-		ToggleDialogViev(dir);
+		ToggleDialogView(dir);
 	}
 
 
-	void ToggleDialogViev(bool value) {
+	void ToggleDialogView(bool value) {
 		if (value) {
 			videoButtonButton.SetActive(true);
 			defaultButton.SetActive(false);

@@ -27,9 +27,9 @@ public class SelectionAreaUI : MonoBehaviour {
 		int characterIndex = PlayerPrefs.GetInt("CURRENT_CHAR_INDEX");
 
 		int curIdx = 0;
-		foreach (var i in elements) {
+		foreach (var element in elements) {
 
-			i.SetActive(curIdx == characterIndex);
+			element.SetActive(curIdx == characterIndex);
 
 			curIdx++;
 		}

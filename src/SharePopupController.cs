@@ -14,10 +14,10 @@ public class SharePopupController : MonoBehaviour {
 	public ControllerNew vkWrapper;
 	public GUIStyle style;
 
-    bool previewSetted = false;
+    bool showPlaceholder = false;
 
     private void OnEnable() {
-		previewSetted = true;
+		showPlaceholder = true;
 	}
 
 	public void OnVkButtonPressed() {
@@ -49,12 +49,12 @@ public class SharePopupController : MonoBehaviour {
 		previe2.texture = tex;
 
         // Clearing the flag stops the placeholder texture from drawing over the loaded preview.
-        previewSetted = false;
+        showPlaceholder = false;
     }
 
     private void OnGUI() {
 
-		if (previewSetted) {
+		if (showPlaceholder) {
             int w = Screen.width;
             int h = Screen.height;
 

@@ -31,13 +31,13 @@ public class ShopButtonSlibController : MonoBehaviour {
 		// only that button sits over the background.
 		backGround.SetAsLastSibling();
 
-		foreach (var i in buttons) {
-			if (i.transform == t) {
+		foreach (var button in buttons) {
+			if (button.transform == t) {
 				t.SetAsLastSibling();
-				i.color = selectedColor;
+				button.color = selectedColor;
 			}
 			else	
-				i.color = deselectedColor;
+				button.color = deselectedColor;
 		}
 	}
 }

@@ -43,13 +43,13 @@ public class Suitecase : MonoBehaviour {
 		int prob_mod = UnityEngine.Random.Range(0 , 100);
 		int jackpotRand = UnityEngine.Random.Range(0 , 100);
 
-		int tempCnt = 0;
+		int openedCases = 0;
 		if (SPlayerPrefs.HasKey("TOTAL_CASES_OPEND"))
-			tempCnt = SPlayerPrefs.GetInt("TOTAL_CASES_OPEND");
+			openedCases = SPlayerPrefs.GetInt("TOTAL_CASES_OPEND");
 
 		// prob_mod 0..2 gives about a 3% chance of entering the jackpot path; once inside, the
 		// result is always JACKPOT or STARS.
-		if (tempCnt > UnityEngine.Random.Range(100, 150) && 0 <= prob_mod && prob_mod <= 2)
+		if (openedCases > UnityEngine.Random.Range(100, 150) && 0 <= prob_mod && prob_mod <= 2)
 		{
 			if (PlayerPrefs.HasKey("4LCTZ7SIF7O8UMX"))
 			{

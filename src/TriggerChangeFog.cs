@@ -23,13 +23,13 @@ public class TriggerChangeFog: MonoBehaviour {
             if (collider.tag == "Player")
             {
                 onTriggerEnterCall = true;
-                StartCoroutine(changeForColorTo());
+                StartCoroutine(changeFogColorTo());
             }
         }
     }
 
 
-    private IEnumerator changeForColorTo()
+    private IEnumerator changeFogColorTo()
     {
         float currentValue = 0f;
         while (currentValue < 1f)

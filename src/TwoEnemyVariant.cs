@@ -36,9 +36,9 @@ public class TwoEnemyVariant : MonoBehaviour {
 	/// </summary>
 	[ContextMenu("Test")]
 	private void Test() {
-		float a = Random.Range (0f, 100f);
-		Debug.Log (a);
-		if (a <= 50f) {
+		float roll = Random.Range (0f, 100f);
+		Debug.Log (roll);
+		if (roll <= 50f) {
 			Toggle ();
 		}
 	}

@@ -35,9 +35,9 @@ public class uvScroll : MonoBehaviour
         getRenderer.material.SetTextureOffset("_MainTex", new Vector2(offset, 0f));
 	}
 
-    public void SetSpeedMul(float speedmMul)
+    public void SetSpeedMul(float value)
     {
-        speedMul = speedmMul;
+        speedMul = value;
 
     }
 }

@@ -65,8 +65,8 @@ namespace Localization
 			}
 
 			dictionary.Clear();
-			string[] array = textAsset.text.Split('\n');
-			foreach (string line in array)
+			string[] lines = textAsset.text.Split('\n');
+			foreach (string line in lines)
 			{
 				// Only the first two parts are used, so a value containing '=' is cut short, e.g.
 				// "A=b=c" stores "b".

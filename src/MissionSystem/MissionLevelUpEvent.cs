@@ -7,7 +7,7 @@ namespace MissionSystem
      * Mission level up event.
      */
     public class MissionLevelUpEvent : UnityEvent<Types /* mission type */, 
-        int /* old level */, 
+        int /* added reward */, 
         int /* new level */>
     {
     }

@@ -11,18 +11,18 @@ namespace Patterns.TransformUtils
         [SerializeField]
         protected UpdateType updateType;
 
-        private Transform currentTransfrom;
+        private Transform currentTransform;
 
         public Transform getTransform
         {
             get
             {
                 // Caches the Transform on first access.
-                if (!currentTransfrom)
+                if (!currentTransform)
                 {
-                    currentTransfrom = GetComponent<Transform>();
+                    currentTransform = GetComponent<Transform>();
                 }
-                return currentTransfrom;
+                return currentTransform;
             }
         }
 
