@@ -119,7 +119,7 @@ public class AnimationEventReciever : MonoBehaviour
     IEnumerator waitForGameNotFuckingOver(UnityEngine.Events.UnityAction callback)
     {
 		var head = GameObject.Find("DEF-head");
-        var effect = Instantiate(getBirdEffectPrefab, head.transform.position, Quaternion.identity) as GameObject;
+        var effect = Instantiate(getBirdEffectPrefab, head.transform.position, Quaternion.identity);
         while (GameManager.instance.GameOver)
         {
             effect.transform.position = head.transform.position + Vector3.up * 0.3f;

@@ -10,10 +10,6 @@ public class BuildCharacter : MonoBehaviour
     static List<BoneWeight> boneWeights;
 
 
-    public BuildCharacter()
-    {
-    }
-
     public static GameObject BuildCharacterWithConfig(GameObject root, int[] config, float instX, bool maleObject) {
 
 		// Picks the male or female clothing table for this build.
@@ -22,7 +18,7 @@ public class BuildCharacter : MonoBehaviour
         combineInstances = new List<CombineInstance>();
         boneWeights = new List<BoneWeight>();
 
-        GameObject instance = Instantiate(root, new Vector3(instX, 0, 0), Quaternion.identity) as GameObject;
+        GameObject instance = Instantiate(root, new Vector3(instX, 0, 0), Quaternion.identity);
         SkinnedMeshRenderer smr = instance.GetComponentInChildren<SkinnedMeshRenderer>();
 
         Matrix4x4[] bindposes = smr.sharedMesh.bindposes;

@@ -262,7 +262,7 @@ public class CC : MonoBehaviour {
             // so that category is left out of the combined mesh.
             try
             {
-                GameObject clothInstance = Instantiate(cloth[cat][_config[(int)cat]]) as GameObject;
+                GameObject clothInstance = Instantiate(cloth[cat][_config[(int)cat]]);
 
                 SkinnedMeshRenderer smr = clothInstance.GetComponentInChildren<SkinnedMeshRenderer>();
                 // The clothing instance is only needed for its mesh and materials; the combined
@@ -333,7 +333,7 @@ public class CC : MonoBehaviour {
         root = LoadGameResources.LoadCharacter(Selector.instance.GetNameSelected().Remove(Selector.instance.GetNameSelected().Length - 7));
 
         // A placeholder model; Update replaces it on the first frame with the dressed one.
-        character = Instantiate(root, this.transform.position, this.transform.rotation) as GameObject;
+        character = Instantiate(root, this.transform.position, this.transform.rotation);
 
         combineInstances = new List<CombineInstance>();
         boneWeights = new List<BoneWeight>();

@@ -272,7 +272,7 @@ public class CanvasUI : UIBase {
 		                && GameManager.instance.state != GameState.GameOver
 		                && GameManager.instance.state != GameState.Pause
 		                && !prizesPopupController.gameObject.activeSelf
-		                && !notificationUI.gameObject.activeSelf
+		                && !notificationUI.activeSelf
 		                && !caseViewController.isActive)
 		            {
 			            if (GameManager.instance.state == GameState.CustomizationCharacterState)
@@ -284,9 +284,9 @@ public class CanvasUI : UIBase {
 			            }
 			            GameManager.instance.ChangeGameState(GameState.LaunchState);
 		            }
-		            else if (notificationUI.gameObject.activeSelf)
+		            else if (notificationUI.activeSelf)
 		            {
-			            notificationUI.gameObject.SetActive(false);
+			            notificationUI.SetActive(false);
 		            }
 	            }
 		    }

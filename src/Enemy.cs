@@ -103,13 +103,13 @@ public class Enemy : MonoBehaviour {
 
                         GameController.instance.UpdateCoins(-lostCoins, false);
 
-                        GameObject coinEffect = (Instantiate(PlayerParticleControl.GetEffect("CoinHitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f, Quaternion.identity)) as GameObject;
-                        GameObject hitEffect = (Instantiate(PlayerParticleControl.GetEffect("HitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f + Vector3.down, Quaternion.identity)) as GameObject;
+                        GameObject coinEffect = Instantiate(PlayerParticleControl.GetEffect("CoinHitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f, Quaternion.identity);
+                        GameObject hitEffect = Instantiate(PlayerParticleControl.GetEffect("HitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f + Vector3.down, Quaternion.identity);
 
                         coinEffect.transform.SetParent(holder.root);
                         hitEffect.transform.SetParent(holder.root);
 
-                        ParticleSystem coinParticles = coinEffect.GetComponent<ParticleSystem>() as ParticleSystem;
+                        ParticleSystem coinParticles = coinEffect.GetComponent<ParticleSystem>();
 
                         // At most 15 particles are shown however many coins are lost.
                         coinParticles.Emit(Mathf.Clamp(lostCoins, 0, 15));
@@ -130,7 +130,7 @@ public class Enemy : MonoBehaviour {
 
     private void HandlePlayerKick(UserInteraction userInteraction)
     {
-        GameObject kickEffect = (Instantiate(PlayerParticleControl.GetEffect("KickEffect"), userInteraction.hips.position + Vector3.back, Quaternion.identity)) as GameObject;
+        GameObject kickEffect = Instantiate(PlayerParticleControl.GetEffect("KickEffect"), userInteraction.hips.position + Vector3.back, Quaternion.identity);
         Destroy(kickEffect, 1f);
         userInteraction.PlayerKickSound();
         GameManager.instance.GameOver = true;

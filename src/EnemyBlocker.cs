@@ -70,9 +70,7 @@ public class EnemyBlocker : MonoBehaviour
                     Vector3 hit = c.ClosestPointOnBounds(c.transform.position);
 
                     float hitX = getCollider.transform.position.x;
-                    float trigerX = carTriggerX;
-
-                    float distance = Mathf.Abs(trigerX - hitX);
+                    float distance = Mathf.Abs(carTriggerX - hitX);
 
                     if (useDistanceHitCalculation)
                     {
@@ -104,13 +102,13 @@ public class EnemyBlocker : MonoBehaviour
         int lostCoins = Mathf.CeilToInt(GameController.instance.coinsThisGame.getValue * 0.1f);
         GameController.instance.UpdateCoins(-lostCoins, false);
 
-        GameObject coinEffect = (Instantiate(PlayerParticleControl.GetEffect("CoinHitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f, Quaternion.identity)) as GameObject;
-        GameObject hitEffect = (Instantiate(PlayerParticleControl.GetEffect("HitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f + Vector3.down, Quaternion.identity)) as GameObject;
+        GameObject coinEffect = Instantiate(PlayerParticleControl.GetEffect("CoinHitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f, Quaternion.identity);
+        GameObject hitEffect = Instantiate(PlayerParticleControl.GetEffect("HitEffect"), userInteraction.hips.position + Vector3.forward * 1.5f + Vector3.down, Quaternion.identity);
 
         coinEffect.transform.SetParent(holder.root);
         hitEffect.transform.SetParent(holder.root);
 
-        ParticleSystem coinParticles = coinEffect.GetComponent<ParticleSystem>() as ParticleSystem;
+        ParticleSystem coinParticles = coinEffect.GetComponent<ParticleSystem>();
 
         coinParticles.Emit(Mathf.Clamp(lostCoins, 0,  15));
 
@@ -122,7 +120,7 @@ public class EnemyBlocker : MonoBehaviour
 
     private void HandlePlayerKick(UserInteraction userInteraction)
     {
-        GameObject kickEffect = (Instantiate(PlayerParticleControl.GetEffect("KickEffect"), userInteraction.hips.position + Vector3.back, Quaternion.identity)) as GameObject;
+        GameObject kickEffect = Instantiate(PlayerParticleControl.GetEffect("KickEffect"), userInteraction.hips.position + Vector3.back, Quaternion.identity);
         Destroy(kickEffect, 1f);
         userInteraction.PlayerKickSound();
         GameManager.instance.GameOver = true;

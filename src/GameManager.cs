@@ -214,7 +214,6 @@ public class GameManager : MonoBehaviour
 
 	private void SetAsyncLoading() {
 		Debug.Log ("Async loading started");
-		asyncLoading =new AsyncOperation ();
 		asyncLoading = Application.LoadLevelAsync ("Main");
 		// Loading proceeds but the scene is not switched in until SetAllowToLoadLevel is called.
 		asyncLoading.allowSceneActivation = false;

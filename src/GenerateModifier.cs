@@ -12,7 +12,7 @@ public class GenerateModifier : MonoBehaviour
         // Integer range 0 to 99, so probability 30 passes about 31% of the time.
         if (UnityEngine.Random.Range(0, 100) <= probability )
         {
-            modifier = Resources.Load<GameObject>("Items/Modifier/Modifier") as GameObject; 
+            modifier = Resources.Load<GameObject>("Items/Modifier/Modifier"); 
             Instantiate( modifier, transform.position, transform.rotation);
         }
 	}

@@ -13,7 +13,7 @@ public class GenerationChest : MonoBehaviour
         // 31 of 100 values, about 31%.
         if (UnityEngine.Random.Range(0, 100) <= probability )
         {
-            chest = Resources.Load<GameObject>("Items/Chest/Chest") as GameObject; 
+            chest = Resources.Load<GameObject>("Items/Chest/Chest"); 
             Instantiate( chest, transform.position, transform.rotation);
         }
 	}

@@ -15,7 +15,7 @@ public class GenerationKey : MonoBehaviour
         {
 
             
-            key = Resources.Load<GameObject>("Items/Key/Key") as GameObject; 
+            key = Resources.Load<GameObject>("Items/Key/Key"); 
             Instantiate( key, transform.position, transform.rotation);
         }
 	}

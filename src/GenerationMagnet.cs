@@ -12,7 +12,7 @@ public class GenerationMagnet : MonoBehaviour
         // Values 0 to 99 are compared, so probability 30 gives about 31%.
         if (UnityEngine.Random.Range(0, 100) <= probability )
         {
-            magnet = Resources.Load<GameObject>("Items/Magnet/Magnet") as GameObject; 
+            magnet = Resources.Load<GameObject>("Items/Magnet/Magnet"); 
             Instantiate( magnet, transform.position, transform.rotation);
         }
 	}

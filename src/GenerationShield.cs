@@ -12,7 +12,7 @@ public class GenerationShield : MonoBehaviour
         // Values 0 to 99 are compared, so probability 30 gives about 31%.
         if (UnityEngine.Random.Range(0, 100) <= probability )
         {
-            shield = Resources.Load<GameObject>("Items/Shield/Shield") as GameObject; 
+            shield = Resources.Load<GameObject>("Items/Shield/Shield"); 
             Instantiate( shield, transform.position, transform.rotation);
         }
 	}

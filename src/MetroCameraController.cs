@@ -6,9 +6,9 @@ public class MetroCameraController : MonoBehaviour {
 		[SerializeField, Range(-30f, 30f)]
 		float offset = 0;
 		[SerializeField]
-		UnityEngine.GameObject cameraObject;
+		GameObject cameraObject;
 		[SerializeField]
-		UnityEngine.Transform exitCameraTransform;
+		Transform exitCameraTransform;
 		Transform target;
 
 	void Awake(){

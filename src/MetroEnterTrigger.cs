@@ -15,7 +15,7 @@ public class MetroEnterTrigger : MonoBehaviour {
                 bool onTriggerEnterCall=false;
 
 	void Awake () {
-        collider = (BoxCollider)GetComponent(typeof(BoxCollider));
+        collider = GetComponent<BoxCollider>();
     }
 	
 	void OnTriggerEnter (Collider c) {

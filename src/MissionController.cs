@@ -31,7 +31,7 @@ public class MissionController : MonoBehaviour {
 
         if (missionTaskText)
         {
-            missionTaskText.text = GameController.instance.currentMission.GetTask().ToString();
+            missionTaskText.text = GameController.instance.currentMission.GetTask();
         }
         
         if (missionProgressText)

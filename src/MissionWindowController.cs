@@ -34,7 +34,7 @@ public class MissionWindowController : MonoBehaviour {
     {
         foreach (var mission in MissionSystem.Mission.missions)
         {
-            GameObject go = Instantiate(missionItem, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(missionItem, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(missiosItemsPivot.transform, false);
             MissionItemUI item = go.GetComponent<MissionItemUI>();
             item.Setup(mission.type);

@@ -160,7 +160,7 @@ public class NetSyncLogic : NetworkBehaviour
         foreach (Weapon weapon in weapons)
         {
             if (weapon != null)
-                weapon.SetActive(activeCounter == slot ? true : false);
+                weapon.SetActive(activeCounter == slot);
 
             activeCounter++;
         }

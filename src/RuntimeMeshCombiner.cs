@@ -40,7 +40,7 @@ public class RuntimeMeshCombiner : MonoBehaviour {
 			// skip filters without a mesh or material
 			if(meshFilter.sharedMesh == null || meshFilter.GetComponent<Renderer>().sharedMaterial == null) continue;
 
-			CombineInstance combine = new CombineInstance() { };
+			CombineInstance combine = new CombineInstance();
 			combine.mesh = meshFilter.sharedMesh;
 			combine.transform = thisWorldToLocalMatrix * meshFilter.transform.localToWorldMatrix;
 			// Grouping uses only the first shared material; submeshes with other materials are

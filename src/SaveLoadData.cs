@@ -70,7 +70,7 @@ public class SaveLoadData : MonoBehaviour
             string str = PlayerPrefs.GetString("DailyBonusTime");
             Debug.Log("Loaded date " + str);
             var datetime = DateTime.ParseExact(str, "MM/dd/yyyy H:mm:ss",
-                                       System.Globalization.CultureInfo.InvariantCulture);
+                                       CultureInfo.InvariantCulture);
             return datetime;
         }
         else
@@ -174,8 +174,7 @@ public class SaveLoadData : MonoBehaviour
 			int.TryParse (x, out res);
 			listRes.Add (res);
 		}
-		int[] mtrx = listRes.ToArray ();
-		return mtrx;
+		return listRes.ToArray ();
 	}
 
 	public static void SaveMission(Mission mission)
@@ -201,8 +200,7 @@ public class SaveLoadData : MonoBehaviour
 				return mission;
 			}
 		}
-		var abc = GenerateMissions.Generate ();
-		return abc;
+		return GenerateMissions.Generate ();
 	}
 
 

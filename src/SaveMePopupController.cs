@@ -135,11 +135,11 @@ public class SaveMePopupController : MonoBehaviour {
 		if (value) {
 			videoButtonButton.SetActive(true);
 			defaultButton.SetActive(false);
-			dialog.sizeDelta = new Vector3(dialog.sizeDelta.x, dialogBigSize);
+			dialog.sizeDelta = new Vector2(dialog.sizeDelta.x, dialogBigSize);
 		} else {
 			videoButtonButton.SetActive(false);
 			defaultButton.SetActive(true);
-			dialog.sizeDelta = new Vector3(dialog.sizeDelta.x, dialogDefaultSize);
+			dialog.sizeDelta = new Vector2(dialog.sizeDelta.x, dialogDefaultSize);
 		}
 	}
 

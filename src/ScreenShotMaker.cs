@@ -189,7 +189,7 @@ public static class ScreenShotMaker
                     }
                 }
 				// xGridCount is zero only if the clamped box is empty.
-				aColor[i] = oColorTemp / (float)xGridCount;
+				aColor[i] = oColorTemp / xGridCount;
             }
 
 

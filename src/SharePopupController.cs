@@ -56,7 +56,6 @@ public class SharePopupController : MonoBehaviour {
 
 		if (showPlaceholder) {
             int w = Screen.width;
-            int h = Screen.height;
 
             // Height is the screen width as well, so the texture is drawn as a square from the
             // top-left corner.

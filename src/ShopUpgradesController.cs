@@ -92,7 +92,7 @@ public class ShopUpgradesController : MonoBehaviour {
 
 		// Non-positive cost means max level; costs from 1000 up are shown in thousands, e.g. 1500
 		// becomes "1.5K".
-		magnetButtonText.text = cost > 0 ? cost >= 1000 ? ((float)cost*0.001f).ToString("G7")+"K" : cost.ToString()  : "Max";
+		magnetButtonText.text = cost > 0 ? cost >= 1000 ? (cost*0.001f).ToString("G7")+"K" : cost.ToString()  : "Max";
 		// The "%" placeholder in the localized text is replaced by the current duration.
 		magnetDescription.text = magnetDescriptionText.Replace("%",GameController.instance.t_magnet.maxTime.ToString());
 	}
@@ -100,14 +100,14 @@ public class ShopUpgradesController : MonoBehaviour {
 	void SetShieldButtonText() {
 		int cost = GameController.GetNextCostByCurrentLevel(GameController.instance.t_shield.maxTime);
 
-		shieldButtonText.text = cost > 0 ? cost >= 1000 ? ((float)cost*0.001f).ToString("G7")+"K" : cost.ToString()  : "Max";
+		shieldButtonText.text = cost > 0 ? cost >= 1000 ? (cost*0.001f).ToString("G7")+"K" : cost.ToString()  : "Max";
 		shieldDescription.text = shieldDescriptionText.Replace("%",GameController.instance.t_shield.maxTime.ToString());
 	}
 
 	void SetModiferButtonText() {
 		int cost = GameController.GetNextCostByCurrentLevel(GameController.instance.t_modifier.maxTime);
 
-		modiferButtonText.text = cost > 0 ? cost >= 1000 ? ((float)cost*0.001f).ToString("G7")+"K" : cost.ToString()  : "Max";
+		modiferButtonText.text = cost > 0 ? cost >= 1000 ? (cost*0.001f).ToString("G7")+"K" : cost.ToString()  : "Max";
 		modiferDescription.text = modiferDescriptionText.Replace("%",GameController.instance.t_modifier.maxTime.ToString());
 	}
 

@@ -90,7 +90,7 @@ public class TutorialUIController : MonoBehaviour {
 		currentDirection = (TutorialTriggerDirection)direction;
 		// Direction 4 is the double-tap step; it shows the hand and leaves the arrows exactly as
 		// they were.
-		if (direction!=4)
+		if (direction!=(int)TutorialTriggerDirection.shield)
 		{
 			if (doubleTapHand.activeSelf)
 				doubleTapHand.SetActive(false);
