@@ -231,8 +231,11 @@ public class CC : MonoBehaviour {
         Debug.Log("Generate With Config ");
         if (character)
         {
-            // The combined mesh is not an asset and goes with the character it was made for.
-            Destroy(character.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh);
+            // A combined mesh is not an asset and goes with the character it was made for; the
+            // placeholder from OnEnable still holds the prefab's own mesh, which stays.
+            Mesh oldMesh = character.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh;
+            if (oldMesh != root.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh)
+                Destroy(oldMesh);
             Destroy(character);
         }
 

@@ -61,6 +61,7 @@ public class DressingRoomTests
         Assert.Equal("1.5K", Find("PriceTag1/Price").GetComponent<Text>().text);
         Item("jacketGroup", 3).OnPointerClick(null);
         Assert.Equal(new[] { 0, 3, 0, 0 }, cc.getTmpConfig);
+        Assert.Equal(5, cc.character.GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh.subMeshCount); // body and 4 clothes
         Assert.True(TagShown(1));
         Assert.Equal("1K", Find("PriceTag1/Price").GetComponent<Text>().text);
         Assert.Equal(new int[4], SaveLoadData.LoadClothConfig("a_Max"));
